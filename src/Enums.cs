@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// States of touch input handling.
+/// </summary>
+[System.Serializable]
+public enum ControlState
+{
+	WaitingForFirstTouch,
+	WaitingForSecondTouch,
+	MovingCharacter,
+	WaitingForMovement,
+	ZoomingCamera,
+	RotatingCamera,
+	WaitingForNoFingers
+}
+
+[System.Serializable]
+public enum ConstraintAxis
+{
+	X,
+	Y,
+	Z
+}
