@@ -54,7 +54,10 @@ public class MenuControl1 : MonoBehaviour {
 				// PLAY
 				if (curPos == 0) Application.LoadLevel(1);
 				// OPTIONS
-				if (curPos == 1) newCamPos = 20;
+				if (curPos == 1) {
+					newCamPos = 20;
+					enabl = false;
+				}
 			}
 				
 			// MOUSE
@@ -105,7 +108,7 @@ public class MenuControl1 : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Turns input handling back on after options selection by mouse switched it off.
+	/// Turns input handling back on after opening the options switched it off.
 	/// </summary>
 	public void Enabl () {
 		enabl = true;

@@ -9,7 +9,7 @@ public class MenuControlOptions : MonoBehaviour {
 	private int curPos;
 	private float newCurPos;
 	private int f;
-	private MenuControl cur;
+	private MenuControl1 cur;
 
 	private static void SetY(Transform t, float y) {
 		Vector3 p = t.position;
@@ -34,7 +34,7 @@ public class MenuControlOptions : MonoBehaviour {
 		newCurPos = MainMenuY[curPos];
 		
 		cam = Camera.main;
-		cur = GameObject.Find("Cursor").GetComponent<MenuControl>();
+		cur = GameObject.Find("Cursor").GetComponent<MenuControl1>();
 	}
 	
 	void Update () {
@@ -49,15 +49,16 @@ public class MenuControlOptions : MonoBehaviour {
 			newCurPos = MainMenuY[curPos];
 		}
 		
-		// Rows 5 and 6 only send the camera back by setting newCamPos to 0 on the component found
-		// on "Cursor".
+		// Rows 5 and 6 send the camera back by setting newCamPos to 0 on the main menu found on
+		// "Cursor", and turn its input back on after one second.
 		if(Input.GetKeyDown(KeyCode.Space)){
 			if(curPos == 5){
 				cur.newCamPos = 0;
-				Invoke("cur.Enabl", 1);
+				cur.Invoke("Enabl", 1);
 			}
 			if(curPos == 6){
 				cur.newCamPos = 0;
+				cur.Invoke("Enabl", 1);
 			}
 		}
 		

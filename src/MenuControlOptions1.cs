@@ -14,7 +14,7 @@ public class MenuControlOptions1 : MonoBehaviour
 	private int curPos;
 	private float newCurPos;
 	private int f;
-	private MenuControl cur;
+	private MenuControl1 cur;
 	
 
 	
@@ -38,7 +38,7 @@ public class MenuControlOptions1 : MonoBehaviour
 		newCurPos = MainMenuY[curPos];
 
 		cam = Camera.main;
-		cur = GameObject.Find("Cursor").GetComponent(typeof(MenuControl)) as MenuControl;
+		cur = GameObject.Find("Cursor").GetComponent(typeof(MenuControl1)) as MenuControl1;
 	}
 	
 
@@ -67,14 +67,14 @@ public class MenuControlOptions1 : MonoBehaviour
 		
 		if(Input.GetKeyDown(KeyCode.Space))
 		{
-			// Rows 5 and 6 both send the camera back by setting newCamPos to 0; row 5 also
-			// schedules a delayed call after one second.
+			// Rows 5 and 6 both send the camera back by setting newCamPos to 0 and turn the main
+			// menu's input back on after one second.
 			if(curPos == 5)
 			{
 				cur.newCamPos = 0;
-				Invoke("cur.Enabl",1);
+				cur.Invoke("Enabl",1);
 			}
-			if(curPos == 6) cur.newCamPos = 0;
+			if(curPos == 6) { cur.newCamPos = 0; cur.Invoke("Enabl",1); }
 		}
 		
 		// Hover only updates the row when the mouse actually moved, so keyboard choices are not
