@@ -36,9 +36,8 @@ public class MinerScr : MonoBehaviour
 			mnn = Instantiate(mine, new Vector3(xx, -0.8315499f, zz), Quaternion.Euler(270,Random.Range(1,359),0))as Transform;
 		    mnn.name = "Mine";
 		    mines++;
-			// The count is checked after placing, so spawning stops only once mines exceeds
-			// maxMine, giving maxMine + 1 mines in total.
-			if(mines > maxMine)
+			// The count is checked after placing, so spawning stops once mines reaches maxMine.
+			if(mines >= maxMine)
 			{
 			CancelInvoke("CreateMine");
 			}

@@ -35,7 +35,7 @@ public class RollABall : MonoBehaviour
 		// The axis lies perpendicular to the motion. For example, 1 unit along z with radius 0.5
 		// gives about 115 degrees about x.
 		val = new Vector3(val.z, 0f, 0f - val.x);
-		((Component)this).transform.Rotate(val / circ * 360f, Space.Self);
+		((Component)this).transform.Rotate(val / circ * 360f, Space.World);
 		previousPosition = ((Component)this).transform.position;
 	}
 }
