@@ -443,27 +443,20 @@ public class VersionTests
 	public void OlderMenuOptionsApplyTheChosenResolutionOnlyOnOk(Type menu, string leave, int width)
 	{
 		Menu(menu);
-		try
-		{
-			Press("s,space");
-			Host.Frames(60);
-			Transform cursor = GameObject.Find("Cursor").transform;
-			Assert.Equal(20, Camera.main.transform.position.x, 2);
-			Assert.Equal(17.68134f, cursor.position.x, 3);
-			Assert.Equal(4.154052f, cursor.position.y, 2);
-			Press("d,d,d"); // from 1024x768 past the last one, wrapping to the first
-			Assert.Equal("640x480", Play.Get<TextMesh>("ResolutionText").text);
-			Press(leave);
-			Host.Frames(60);
-			Assert.Equal(0, Camera.main.transform.position.x, 2);
-			Assert.Equal(0.05951774f, cursor.position.x, 3);
-			Assert.Equal(width, Screen.width);
-			Assert.Empty(Host.Errors);
-		}
-		finally
-		{
-			Screen.SetResolution(1024, 768, true); // the display is the engine's, kept across tests
-		}
+		Press("s,space");
+		Host.Frames(60);
+		Transform cursor = GameObject.Find("Cursor").transform;
+		Assert.Equal(20, Camera.main.transform.position.x, 2);
+		Assert.Equal(17.68134f, cursor.position.x, 3);
+		Assert.Equal(4.154052f, cursor.position.y, 2);
+		Press("d,d,d"); // from 1024x768 past the last one, wrapping to the first
+		Assert.Equal("640x480", Play.Get<TextMesh>("ResolutionText").text);
+		Press(leave);
+		Host.Frames(60);
+		Assert.Equal(0, Camera.main.transform.position.x, 2);
+		Assert.Equal(0.05951774f, cursor.position.x, 3);
+		Assert.Equal(width, Screen.width);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Theory]
