@@ -40,13 +40,15 @@ namespace UnityEngine
 		public static bool QuitAsked;
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
-		// A fresh start: no objects, time 0, timeScale 1, nothing held, prefs read anew from prefsPath.
+		// A fresh start: no objects, time 0, timeScale 1, nothing held, the display at its own resolution, prefs
+		// read anew from prefsPath.
 		public static void Reset(string prefsPath)
 		{
 			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); Held.Clear(); Drawn.Clear(); Errors.Clear();
 			Input.last.Clear(); Input.lastMouse = Mouse = Tilt = Vector3.zero; Input.lastButton = MouseButton = false;
 			time = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1;
 			QuitAsked = false; Application.pendingLevel = -1; Application.loadedLevel = 0;
+			Screen.currentResolution = Screen.resolutions[2];
 			PlayerPrefs.path = prefsPath; PlayerPrefs.values = null;
 		}
 
