@@ -8,8 +8,8 @@ using UnityEngine;
 //   KEYS [N]   hold the keys (Unity names joined by +, - for none) for N frames (default 1), then release for a frame
 //   mouse X Y  move the mouse there (pixels, y up) and run a frame
 //   click X Y  move there, press button 0 for a frame, release for a frame
-// After each line it prints what a player would see. Arguments may name older versions to play instead,
-// e.g. `-- MenuControl1 MenuControlOptions Control3`.
+// After each line it prints what a player would see, and the music track heard. Arguments may name older
+// versions to play instead, e.g. `-- MenuControl1 MenuControlOptions Control3`.
 public static class Program
 {
 	static int errorsShown;
@@ -85,6 +85,9 @@ public static class Program
 		if (texts.Count > 0) Console.WriteLine("  texts: " + string.Join("  ", texts));
 		if (Host.Drawn.Count > 0)
 			Console.WriteLine("  drawn: " + string.Join("  ", Host.Drawn.Select(d => d.What + "@(" + d.Rect.x + "," + d.Rect.y + ")")));
+		MusicScr music = live.Select(o => o.GetComponent<MusicScr>()).FirstOrDefault(m => m != null);
+		if (music != null && music.m != null)
+			foreach (AudioSource track in music.m.Where(a => a != null && a.isPlaying)) Console.WriteLine("  music: " + track.clip.name + " at " + track.volume.ToString("0.00"));
 		if (cam != null) Console.WriteLine("  camera " + cam.transform.position);
 		List<string> cursors = live.Where(o => o.name.StartsWith("Cursor") && InView(cam, o.transform.position))
 			.Select(o => o.name + " " + o.transform.position).ToList();
