@@ -160,7 +160,7 @@ public static class Scenes
 		{
 			GameObject tile = Box("Plita" + (i + 1), 72 + 2 * i, -1.74f, -61, 2, 1, 2, "plita");
 			tile.layer = 13;
-			tile.AddComponent<Rigidbody>();
+			tile.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll; // held in place until the ball breaks it
 		}
 		Obj("Aim", 75, BallY, -49, 0.3f, 0.3f, 0.3f).AddComponent<Renderer>();
 		Obj("line", 75, BallY, -56).AddComponent<LineRenderer>();
