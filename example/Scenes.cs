@@ -60,6 +60,7 @@ public static class Scenes
 	public static void Level(Type controlType)
 	{
 		bool full = controlType == typeof(Control);
+		RenderSettings.fog = true; // the level's fog, which the pause view turns off
 		GameObject ball = Common(controlType, full);
 		for (int i = 0; i < 2; i++)
 		{

@@ -16,7 +16,7 @@ public class LevelTests
 	static Control Control { get { return Play.Get<Control>("BallMain"); } }
 	static float Fade { get { return Play.Get<Renderer>("HideQuad").sharedMaterial.color.a; } }
 
-	// Level 1 as the menu leaves it: volumes, display settings and LEVCUR saved by the menu, fog on.
+	// Level 1 as the menu leaves it: volumes, display settings and LEVCUR saved by the menu.
 	static Control Level(int levcur = 1, int camup = 0)
 	{
 		Play.Fresh();
@@ -27,8 +27,6 @@ public class LevelTests
 		PlayerPrefs.Save();
 		QualitySettings.antiAliasing = 4;
 		QualitySettings.vSyncCount = 1;
-		RenderSettings.fog = true;
-		Screen.SetResolution(1024, 768, true);
 		Scenes.Register();
 		Application.LoadLevel(1);
 		Host.Frame();

@@ -147,10 +147,10 @@ public class MenuTests
 		Do("s space s a s s d " + back);
 		Assert.Equal(0, Camera.main.transform.position.x, 2);
 		Assert.Equal(MainY[0], At("Cursor").y, 2);
+		Assert.Equal(4, QualitySettings.antiAliasing);
 		Host.Reset(Play.Prefs);
 		Assert.Equal(0.3f, PlayerPrefs.GetFloat("MUSV"), 3);
 		Assert.Equal(4, PlayerPrefs.GetInt("AASAV"));
-		Assert.Equal(4, QualitySettings.antiAliasing);
 		Assert.Empty(Host.Errors);
 	}
 

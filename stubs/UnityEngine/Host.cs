@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static bool QuitAsked;
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
-		// A fresh start: no objects, time 0, timeScale 1, nothing held, the default display, prefs read anew from prefsPath.
+		// A fresh start: no objects, time 0, timeScale 1, nothing held, the default display and settings, prefs read anew from prefsPath.
 		public static void Reset(string prefsPath)
 		{
 			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); Held.Clear(); Drawn.Clear(); Errors.Clear();
@@ -48,7 +48,8 @@ namespace UnityEngine
 			time = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1;
 			QuitAsked = false; Application.pendingLevel = -1; Application.loadedLevel = 0;
 			PlayerPrefs.path = prefsPath; PlayerPrefs.values = null;
-			Screen.SetResolution(1024, 768, true);
+			Screen.SetResolution(1024, 768, true); Screen.showCursor = true;
+			QualitySettings.antiAliasing = QualitySettings.vSyncCount = 0; RenderSettings.fog = false;
 		}
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
