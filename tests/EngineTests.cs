@@ -1,6 +1,0 @@
-using UnityEngine;
-using Xunit;
-
-public class EngineTests
-{
-}
