@@ -168,8 +168,7 @@ public static class Scenes
 		Obj("Plane_000", 80, 20, -53, 0.3f, 0.03f, 1).AddComponent<Renderer>().enabled = false;
 		Obj("Plane_001", 80, 20, -53, 0.3f, 1, 1).AddComponent<Renderer>().enabled = false;
 		Text("livesText1", 73.6f, BallY, -55.6f, "");
-		// the change popup is hidden until the controller shows it; Control3/4 never do, they fade it by its colour
-		Text("livesText2", 73.6f, BallY, -55.6f, "").gameObject.GetComponent<Renderer>().enabled = controlType == typeof(Control3) || controlType == typeof(Control4);
+		Text("livesText2", 73.6f, BallY, -55.6f, ""); // the change popup, empty until a turn changes the lives
 		Obj("NearPlane", 75, -5, -50);
 		Obj("NearPlaneDecLt", 75, -2, -50);
 		Obj("HideQuad", 75, 44, -50, 30, 0.01f, 30).AddComponent<Renderer>();
