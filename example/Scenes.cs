@@ -82,7 +82,7 @@ public static class Scenes
 		}
 		// pieces that work with any controller
 		Box("StopRayBlock", 70, BallY, -52, 1, 2, 3, "StopRay").AddComponent<Rigidbody>().drag = 1;
-		Box("Cog", 69, BallY, -40, 2, 1, 2).AddComponent<CogScr>().spd = 45;
+		Box("Cog", 69, BallY, -40, 2, 1, 2).AddComponent<CogScr>().spd = 90;
 		Box("CubeIn19", 68.5f, BallY, -57, 1, 1, 1).AddComponent<CubeIn19Scr>().spd = 30;
 		Obj("Ventilator", 75, 3, -36, 3, 0.2f, 0.5f).AddComponent<VentilatorScr>().spd = 90;
 		Transform mine = MinePrefab().transform;

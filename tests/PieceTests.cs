@@ -357,7 +357,7 @@ public class PieceTests
 	}
 
 	[Theory]
-	[InlineData("Cog", 45, 0, 1, 0)]
+	[InlineData("Cog", 90, 0, 1, 0)]
 	[InlineData("CubeIn19", 30, 0, 1, 0)]
 	[InlineData("Ventilator", 90, 1, 0, 1)]
 	public void PieceTurnsAtSpdDegreesASecondWhileTimeRuns(string name, float spd, float ax, float ay, float az)
