@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the built-in components (body, collider, renderers, light, sound, camera, text) and the small types around them.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the object model (objects, components, behaviours, transforms) that the game's scripts use.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
