@@ -11,6 +11,11 @@ public class VersionTests
 	// The aim after "a" held 40 frames (48° left of +z): toward the StopRay block.
 	static readonly Vector3 TowardBlock = new Vector3(-(float)Math.Sin(48 * Math.PI / 180), 0, (float)Math.Cos(48 * Math.PI / 180));
 
+	// The controllers that share a path, for the theories below.
+	public static readonly TheoryData<Type> Control5To9 = new TheoryData<Type> { typeof(Control5), typeof(Control6), typeof(Control7), typeof(Control8), typeof(Control9) };
+	public static readonly TheoryData<Type> Control5ToLastLevel = new TheoryData<Type> { typeof(Control5), typeof(Control6), typeof(Control7), typeof(Control8), typeof(Control9), typeof(ControlLastLev) };
+	public static readonly TheoryData<Type> Control6ToLastLevel = new TheoryData<Type> { typeof(Control6), typeof(Control7), typeof(Control8), typeof(Control9), typeof(ControlLastLev) };
+
 	// --- the controllers ---
 
 	[Theory]
@@ -99,11 +104,7 @@ public class VersionTests
 	[Theory]
 	[InlineData(typeof(Control3))]
 	[InlineData(typeof(Control4))]
-	[InlineData(typeof(Control5))]
-	[InlineData(typeof(Control6))]
-	[InlineData(typeof(Control7))]
-	[InlineData(typeof(Control8))]
-	[InlineData(typeof(Control9))]
+	[MemberData(nameof(Control5To9))]
 	public void MissedShotCostsALifeShownBesideTheBall(Type control)
 	{
 		Component ctl = Level(control);
@@ -161,12 +162,7 @@ public class VersionTests
 
 	[Theory]
 	[InlineData(typeof(Control4))]
-	[InlineData(typeof(Control5))]
-	[InlineData(typeof(Control6))]
-	[InlineData(typeof(Control7))]
-	[InlineData(typeof(Control8))]
-	[InlineData(typeof(Control9))]
-	[InlineData(typeof(ControlLastLev))]
+	[MemberData(nameof(Control5ToLastLevel))]
 	public void BallLightFadesOnceBelowNearPlaneDecLt(Type control)
 	{
 		Level(control);
@@ -203,12 +199,7 @@ public class VersionTests
 	}
 
 	[Theory]
-	[InlineData(typeof(Control5))]
-	[InlineData(typeof(Control6))]
-	[InlineData(typeof(Control7))]
-	[InlineData(typeof(Control8))]
-	[InlineData(typeof(Control9))]
-	[InlineData(typeof(ControlLastLev))]
+	[MemberData(nameof(Control5ToLastLevel))]
 	public void HoldingEscapeOneSecondFadesOutAndQuits(Type control)
 	{
 		Level(control);
@@ -224,11 +215,7 @@ public class VersionTests
 	}
 
 	[Theory]
-	[InlineData(typeof(Control5))]
-	[InlineData(typeof(Control6))]
-	[InlineData(typeof(Control7))]
-	[InlineData(typeof(Control8))]
-	[InlineData(typeof(Control9))]
+	[MemberData(nameof(Control5To9))]
 	public void HoldingROneSecondRestartsTheLevel(Type control)
 	{
 		Level(control);
@@ -268,11 +255,7 @@ public class VersionTests
 	}
 
 	[Theory]
-	[InlineData(typeof(Control6))]
-	[InlineData(typeof(Control7))]
-	[InlineData(typeof(Control8))]
-	[InlineData(typeof(Control9))]
-	[InlineData(typeof(ControlLastLev))]
+	[MemberData(nameof(Control6ToLastLevel))]
 	public void MineBlowsUpCostsTwoLivesAndKicksTheBall(Type control)
 	{
 		Component ctl = Level(control);
@@ -334,12 +317,7 @@ public class VersionTests
 	}
 
 	[Theory]
-	[InlineData(typeof(Control5))]
-	[InlineData(typeof(Control6))]
-	[InlineData(typeof(Control7))]
-	[InlineData(typeof(Control8))]
-	[InlineData(typeof(Control9))]
-	[InlineData(typeof(ControlLastLev))]
+	[MemberData(nameof(Control5ToLastLevel))]
 	public void LeavingATileWhileStandingOnAnotherThingBreaksIt(Type control)
 	{
 		Level(control);
@@ -362,11 +340,7 @@ public class VersionTests
 	}
 
 	[Theory]
-	[InlineData(typeof(Control6))]
-	[InlineData(typeof(Control7))]
-	[InlineData(typeof(Control8))]
-	[InlineData(typeof(Control9))]
-	[InlineData(typeof(ControlLastLev))]
+	[MemberData(nameof(Control6ToLastLevel))]
 	public void ChargingGrowsThePowerBar(Type control)
 	{
 		Renderer bar = ChargeForAWhile(control);
