@@ -57,13 +57,6 @@ public class LevelTests
 		Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", got " + actual);
 	}
 
-	// A fall: the ball below "NearPlane", moving down as a falling body does.
-	static void Drop(GameObject go)
-	{
-		go.transform.position = new Vector3(go.transform.position.x, -6, go.transform.position.z);
-		go.rigidbody.velocity = new Vector3(0, -3, 0);
-	}
-
 	[Theory]
 	[InlineData(0, 1)]
 	[InlineData(5, 5)]
@@ -198,7 +191,7 @@ public class LevelTests
 		foreach (GameObject ball in GameObject.FindGameObjectsWithTag("ball"))
 		{
 			Host.Send(GameObject.Find("Pocket"), "OnTriggerEnter", ball.GetComponent<Collider>());
-			Drop(ball);
+			Play.Fall(ball);
 		}
 		Host.Frames(50);
 		Play.Keys("space", 5);
@@ -237,7 +230,7 @@ public class LevelTests
 		Control control = Level();
 		Ball.transform.position = new Vector3(72, BallY, -50);
 		Host.Frame();
-		Drop(Ball);
+		Play.Fall(Ball);
 		Host.Frame();
 		Assert.Equal(4, control.lives);
 		Near(new Vector3(72, BallY + 0.1f, -50), Ball.transform.position);
@@ -252,7 +245,7 @@ public class LevelTests
 		control.plitiInScene = true;
 		Ball.transform.position = new Vector3(74, BallY, -61);
 		Host.Send(Ball, "OnCollisionExit", new Collision(GameObject.Find("Plita1")));
-		Drop(Ball);
+		Play.Fall(Ball);
 		Host.Frame();
 		Assert.Equal(4, control.lives);
 		Near(GameObject.Find("Plita2").transform.position + new Vector3(0, 0.5f, 0), Ball.transform.position);

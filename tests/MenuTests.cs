@@ -33,10 +33,10 @@ public class MenuTests
 	{
 		foreach (string step in steps.Split(' '))
 		{
-			if (step.StartsWith("hover:")) Host.Mouse = Pixel(step.Substring(6));
+			if (step.StartsWith("hover:")) Host.Mouse = Play.Pixel(step.Substring(6));
 			else if (step.StartsWith("click:"))
 			{
-				Host.Mouse = Pixel(step.Substring(6));
+				Host.Mouse = Play.Pixel(step.Substring(6));
 				Host.MouseButton = true;
 				Host.Frame();
 				Host.MouseButton = false;
@@ -44,15 +44,6 @@ public class MenuTests
 			else Play.Keys(step);
 			Host.Frames(60);
 		}
-	}
-
-	// The screen pixel whose ray from the menu camera (looking along +z) meets the item's centre.
-	static Vector3 Pixel(string item)
-	{
-		Camera cam = Camera.main;
-		Vector3 p = GameObject.Find(item).transform.position - cam.transform.position;
-		float t = (float)Math.Tan(cam.fieldOfView * Math.PI / 360);
-		return new Vector3((p.x / p.z / t * Screen.height / Screen.width + 1) * Screen.width / 2, (p.y / p.z / t + 1) * Screen.height / 2, 0);
 	}
 
 	static string Repeat(string key, int times) { return string.Concat(Enumerable.Repeat(" " + key, times)); }

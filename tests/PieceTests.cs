@@ -18,7 +18,7 @@ public class PieceTests
 		Control control = Play.Get<Control>("BallMain");
 		GameObject ball = GameObject.Find("Ball1");
 		if (pocketed) Host.Send(GameObject.Find("Pocket"), "OnTriggerEnter", ball.GetComponent<Collider>());
-		Fall(ball);
+		Play.Fall(ball);
 		Seconds(4); // TestY runs four times on the fallen ball
 		Assert.Equal(1, control.ballsIn);
 		Assert.Equal(lives, control.lives);
@@ -465,13 +465,6 @@ public class PieceTests
 	static void Seconds(float s)
 	{
 		Host.Frames((int)Math.Round(s / Host.FixedStep));
-	}
-
-	// The ball drops below NearPlane, falling.
-	static void Fall(GameObject ball)
-	{
-		ball.transform.position = new Vector3(ball.transform.position.x, -6, ball.transform.position.z);
-		ball.rigidbody.velocity = new Vector3(0, -3, 0);
 	}
 
 	// The body stays inside the trigger for the frames.

@@ -38,4 +38,20 @@ static class Play
 	{
 		return GameObject.Find(name).GetComponent<T>();
 	}
+
+	// The screen pixel whose ray from the menu camera (looking along +z) meets the item's centre.
+	public static Vector3 Pixel(string item)
+	{
+		Camera cam = Camera.main;
+		Vector3 p = GameObject.Find(item).transform.position - cam.transform.position;
+		float t = (float)Math.Tan(cam.fieldOfView * Math.PI / 360);
+		return new Vector3((p.x / p.z / t * Screen.height / Screen.width + 1) * Screen.width / 2, (p.y / p.z / t + 1) * Screen.height / 2, 0);
+	}
+
+	// A fall: the body below "NearPlane", moving down as a falling body does.
+	public static void Fall(GameObject body)
+	{
+		body.transform.position = new Vector3(body.transform.position.x, -6, body.transform.position.z);
+		body.rigidbody.velocity = new Vector3(0, -3, 0);
+	}
 }

@@ -514,10 +514,7 @@ public class VersionTests
 	// Moves the mouse onto the named menu item as the menu camera (looking along +z) shows it and clicks.
 	static void Click(string name)
 	{
-		Camera cam = Camera.main;
-		Vector3 d = GameObject.Find(name).transform.position - cam.transform.position;
-		float t = (float)Math.Tan(cam.fieldOfView * Math.PI / 360), w = Screen.width, h = Screen.height;
-		Host.Mouse = new Vector3(w / 2 * (1 + d.x / d.z / t * h / w), h / 2 * (1 + d.y / d.z / t), 0);
+		Host.Mouse = Play.Pixel(name);
 		Host.MouseButton = true;
 		Host.Frame();
 		Host.MouseButton = false;
@@ -527,9 +524,7 @@ public class VersionTests
 	// The main ball drops below "NearPlane", falling.
 	static void Fall()
 	{
-		Rigidbody ball = Play.Get<Rigidbody>("BallMain");
-		ball.position = new Vector3(75, -6, -56);
-		ball.velocity = new Vector3(0, -5, 0);
+		Play.Fall(GameObject.Find("BallMain"));
 		Host.Frame();
 	}
 
