@@ -108,11 +108,8 @@ public static class Program
 	static bool InView(Camera cam, Vector3 p)
 	{
 		if (cam == null) return false;
-		const float d = (float)Math.PI / 180;
-		Vector3 e = cam.transform.rotation.eulerAngles, c = cam.transform.position;
-		System.Numerics.Quaternion q = System.Numerics.Quaternion.Inverse(System.Numerics.Quaternion.CreateFromYawPitchRoll(e.y * d, e.x * d, e.z * d));
-		System.Numerics.Vector3 v = System.Numerics.Vector3.Transform(new System.Numerics.Vector3(p.x - c.x, p.y - c.y, p.z - c.z), q);
-		float h = v.Z * (float)Math.Tan(cam.fieldOfView * d / 2), w = h * Screen.width / Screen.height;
-		return v.Z > 0.3f && Math.Abs(v.Y) <= h && Math.Abs(v.X) <= w;
+		Vector3 v = cam.worldToCameraMatrix.MultiplyPoint(p); // the camera looks along -z here
+		float h = -v.z * (float)Math.Tan(cam.fieldOfView * Math.PI / 360), w = h * Screen.width / Screen.height;
+		return -v.z > 0.3f && Math.Abs(v.y) <= h && Math.Abs(v.x) <= w;
 	}
 }
