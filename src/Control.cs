@@ -51,6 +51,7 @@ public class Control : MonoBehaviour {
 	private int livesLate;
 
 	private bool isShot = false;
+	private bool charging;
 
 	private Vector3 respawn;
 
@@ -185,7 +186,7 @@ public class Control : MonoBehaviour {
 
 		Screen.showCursor = false;
 
-		SFXVol = PlayerPrefs.GetFloat("SFXV");
+		if(PlayerPrefs.HasKey("SFXV")) SFXVol = PlayerPrefs.GetFloat("SFXV");
 
 		isFog = RenderSettings.fog;
 
@@ -397,6 +398,7 @@ public class Control : MonoBehaviour {
 	 	 if((rigidbody.velocity.magnitude<0.1f)&&AllBallsVelocityIsZero()) {
 		  shootPower = 0;
 		  aim1 = aim3.position;
+		  charging = true;
 
 		  spr1.enabled=true;
 		  spr2.enabled=true;
@@ -408,7 +410,7 @@ public class Control : MonoBehaviour {
 	  // The shot fires when Space is released or when power passes 30. ShootPowerIncrease adds 0.1
 	  // every 0.015 s, so full power comes after about 301 ticks, roughly 4.5 s.
 	  if((Input.GetKeyUp(KeyCode.Space))||(shootPower>30))
-	 	 if((rigidbody.velocity.magnitude<0.1f)&&AllBallsVelocityIsZero()) {
+	 	 if(charging&&(rigidbody.velocity.magnitude<0.1f)&&AllBallsVelocityIsZero()) {
 		   // The volume scales with power relative to the 30 cap. For example, power 15 gives half
 		   // of SFXVol.
 		   audio.volume = shootPower/30*SFXVol;
@@ -421,7 +423,7 @@ public class Control : MonoBehaviour {
 		  rigidbody.velocity = dir*shootPower;
 		  shootPower = 0;
 		  CancelInvoke("ShootPowerIncrease");
-		 
+		  charging = false;
 
 
 		  line.SetColors(lineCol3,lineCol3);
@@ -435,9 +437,9 @@ public class Control : MonoBehaviour {
 	  if(transform.position.y<nearPlane.position.y) {
 
 	  	// With breaking tiles in the scene, the ball respawns on one tile found by the "plita"
-	  	// tag. That tag is removed from tiles once they break, so FindWithTag returns null if none
-	  	// remain.
-	  	if(!plitiInScene){
+	  	// tag. That tag is removed from tiles once they break, so with none left it respawns
+	  	// where it last rested.
+	  	if(!plitiInScene||GameObject.FindWithTag("plita")==null){
 		  lives-=2;
 		  transform.position = respawn + new Vector3(0,0.1f,0);
 		  rigidbody.velocity = Vector3.zero;

@@ -164,11 +164,20 @@ public class Control2 : MonoBehaviour {
 			arrow.RotateAround(transform.position, Vector3.up, 60 * Time.deltaTime);
 		}
 		if (Input.GetKey("a"))
+		{
 			aim3.RotateAround(transform.position, Vector3.up, -60 * Time.deltaTime);
+			arrow.RotateAround(transform.position, Vector3.up, -60 * Time.deltaTime);
+		}
 		if (Input.GetKey("s"))
+		{
 			aim3.RotateAround(transform.position, Vector3.up, 5 * Time.deltaTime);
+			arrow.RotateAround(transform.position, Vector3.up, 5 * Time.deltaTime);
+		}
 		if (Input.GetKey("w"))
+		{
 			aim3.RotateAround(transform.position, Vector3.up, -5 * Time.deltaTime);
+			arrow.RotateAround(transform.position, Vector3.up, -5 * Time.deltaTime);
+		}
 		// The preview is redrawn only while the cue ball and every non-kinematic ball are at rest
 		// and Space is not held, so the line freezes during charging and motion.
 		if(rigidbody.velocity.magnitude < 0.1f && !Input.GetKey(KeyCode.Space) && AllBallsVelocityIsZero()) {

@@ -34,6 +34,7 @@ public class Control3 : MonoBehaviour {
 	public int lives = 6;
 	private int livesLate;
 	private bool isShot;
+	private bool charging;
 	private Vector3 respawn;
 	private TextMesh lt1;
 	private TextMesh lt2;
@@ -197,6 +198,7 @@ public class Control3 : MonoBehaviour {
 			if(rigidbody.velocity.magnitude < 0.1f && AllBallsVelocityIsZero()) {
 				shootPower = 0;
 				aim1 = aim3.position;
+				charging = true;
 				spr1.enabled = true;
 				spr2.enabled = true;
 				int i = 0;
@@ -211,7 +213,7 @@ public class Control3 : MonoBehaviour {
 			}
 		}
 		if(Input.GetKeyUp(KeyCode.Space) || shootPower > 30) {
-			if(rigidbody.velocity.magnitude < 0.1f && AllBallsVelocityIsZero()) {
+			if(charging && rigidbody.velocity.magnitude < 0.1f && AllBallsVelocityIsZero()) {
 				// Shot sound volume scales with power, full at the cap of 30.
 				audio.volume = shootPower / 30;
 				audio.Play();
@@ -221,6 +223,7 @@ public class Control3 : MonoBehaviour {
 				rigidbody.velocity = dir * shootPower;
 				shootPower = 0;
 				CancelInvoke("ShootPowerIncrease");
+				charging = false;
 				line.SetColors(lineCol3, lineCol3);
 				spr1.enabled = false;
 				spr2.enabled = false;

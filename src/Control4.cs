@@ -39,6 +39,7 @@ public class Control4 : MonoBehaviour
 	public int lives = 6;
 	private int livesLate;
 	private bool isShot;
+	private bool charging;
 	private Vector3 respawn;
 	private TextMesh lt1;
 	private TextMesh lt2;
@@ -273,6 +274,7 @@ public class Control4 : MonoBehaviour
 			{
 				shootPower = 0;
 				aim1 = aim3.position;
+				charging = true;
 				spr1.enabled = true;
 				spr2.enabled = true;
 				var zeroX = 0;
@@ -287,7 +289,7 @@ public class Control4 : MonoBehaviour
 		}
 		if (Input.GetKeyUp(KeyCode.Space) || shootPower > 30)
 		{
-			if (!(this.rigidbody.velocity.magnitude >= 0.1f) && AllBallsVelocityIsZero())
+			if (charging && !(this.rigidbody.velocity.magnitude >= 0.1f) && AllBallsVelocityIsZero())
 			{
 				// Volume scales with power, from 0 to about 1 at the 30 cap.
 				this.audio.volume = shootPower / 30;
@@ -300,6 +302,7 @@ public class Control4 : MonoBehaviour
 				this.rigidbody.velocity = dir * shootPower;
 				shootPower = 0;
 				CancelInvoke("ShootPowerIncrease");
+				charging = false;
 				line.SetColors(lineCol3, lineCol3);
 				spr1.enabled = false;
 				spr2.enabled = false;

@@ -37,6 +37,7 @@ public class Control6 : MonoBehaviour
     public int lives = 6;
     private int livesLate;
     private bool isShot;
+    private bool charging;
     private Vector3 respawn;
     private TextMesh lt1;
     private TextMesh lt2;
@@ -114,9 +115,9 @@ public class Control6 : MonoBehaviour
         mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
         camStartPos = cam.transform.position;
         Screen.showCursor = false;
-        // SFX volume comes from saved preferences; GetFloat returns 0 when "SFXV" was never saved,
-        // muting shot and wall sounds.
-        SFXVol = PlayerPrefs.GetFloat("SFXV");
+        // SFX volume comes from saved preferences; when "SFXV" was never saved it stays at 1.
+        if (PlayerPrefs.HasKey("SFXV"))
+            SFXVol = PlayerPrefs.GetFloat("SFXV");
     }
 
     public virtual void DrawPoints()
@@ -308,6 +309,7 @@ public class Control6 : MonoBehaviour
                 {
                     shootPower = 0;
                     aim1 = aim3.position;
+                    charging = true;
                     spr1.enabled = true;
                     spr2.enabled = true;
                     Vector3 scale = spr1.transform.localScale;
@@ -318,7 +320,7 @@ public class Control6 : MonoBehaviour
             // Fires on release or automatically once power passes 30. Power grows 0.1 every 0.015
             // s, about 6.7 per 0.1 s, so the cap is reached after roughly 4.5 s.
             if (Input.GetKeyUp(KeyCode.Space) || (shootPower > 30))
-                if ((rigidbody.velocity.magnitude < 0.1f) && AllBallsVelocityIsZero())
+                if (charging && (rigidbody.velocity.magnitude < 0.1f) && AllBallsVelocityIsZero())
                 {
                     // Shot sound scales with power: 30 gives full SFX volume.
                     audio.volume = (shootPower / 30f) * SFXVol;
@@ -331,6 +333,7 @@ public class Control6 : MonoBehaviour
                     rigidbody.velocity = dir * shootPower;
                     shootPower = 0;
                     CancelInvoke("ShootPowerIncrease");
+                    charging = false;
                     line.SetColors(lineCol3, lineCol3);
                     spr1.enabled = false;
                     spr2.enabled = false;
@@ -339,7 +342,7 @@ public class Control6 : MonoBehaviour
             // Falling below NearPlane costs two lives; the ball goes back to the last resting spot
             // lifted 0.1, or onto a "plita" object if any is in the scene.
             if (transform.position.y < nearPlane.position.y)
-                if (!plitiInScene)
+                if (!plitiInScene || GameObject.FindWithTag("plita") == null)
                 {
                     lives -= 2;
                     transform.position = respawn + new Vector3(0, 0.1f, 0);

@@ -68,6 +68,7 @@ public class Control7 : MonoBehaviour
 	private int livesLate;
 
 	private bool isShot;
+	private bool charging;
 
 	private Vector3 respawn;
 
@@ -196,8 +197,9 @@ public class Control7 : MonoBehaviour
 		this.mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
 		this.camStartPos = this.cam.transform.position;
 		Screen.showCursor = false;
-		// Reads the saved SFX volume, replacing the constructor default of 1.
-		this.SFXVol = PlayerPrefs.GetFloat("SFXV");
+		// Reads the saved SFX volume, replacing the constructor default of 1 when one was saved.
+		if (PlayerPrefs.HasKey("SFXV"))
+			this.SFXVol = PlayerPrefs.GetFloat("SFXV");
 		this.isFog = RenderSettings.fog;
 		this.camBC = this.cam.backgroundColor;
 	}
@@ -414,6 +416,7 @@ public class Control7 : MonoBehaviour
 				{
 					this.shootPower = 0;
 					this.aim1 = this.aim3.position;
+					this.charging = true;
 					this.spr1.enabled = true;
 					this.spr2.enabled = true;
 					float value = 0.03f;
@@ -427,7 +430,7 @@ public class Control7 : MonoBehaviour
 			// reached after about 4.5 s of holding.
 			if (Input.GetKeyUp(KeyCode.Space) || !(this.shootPower <= 30))
 			{
-				if (!(this.rigidbody.velocity.magnitude >= 0.1f) && this.AllBallsVelocityIsZero())
+				if (this.charging && !(this.rigidbody.velocity.magnitude >= 0.1f) && this.AllBallsVelocityIsZero())
 				{
 					// Shot volume scales with power: full power 30 gives SFXVol, half power gives
 					// half.
@@ -441,6 +444,7 @@ public class Control7 : MonoBehaviour
 					this.rigidbody.velocity = this.dir * this.shootPower;
 					this.shootPower = 0;
 					this.CancelInvoke("ShootPowerIncrease");
+					this.charging = false;
 					this.line.SetColors(this.lineCol3, this.lineCol3);
 					this.spr1.enabled = false;
 					this.spr2.enabled = false;
@@ -448,10 +452,10 @@ public class Control7 : MonoBehaviour
 				}
 			}
 			// Dropping below NearPlane costs 2 lives. When plitiInScene is set, the ball returns
-			// onto a "plita" object instead of the last resting spot.
+			// onto a "plita" object left instead of the last resting spot.
 			if (!(this.transform.position.y >= this.nearPlane.position.y))
 			{
-				if (!this.plitiInScene)
+				if (!this.plitiInScene || GameObject.FindWithTag("plita") == null)
 				{
 					this.lives -= 2;
 					this.transform.position = this.respawn + new Vector3(0, 0.1f, 0);

@@ -37,6 +37,7 @@ public class Control8 : MonoBehaviour
 	public int lives = 6;
 	private int livesLate;
 	private bool isShot;
+	private bool charging;
 	private Vector3 respawn;
 	private TextMesh lt1;
 	private TextMesh lt2;
@@ -139,8 +140,9 @@ public class Control8 : MonoBehaviour
 		mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
 		camStartPos = cam.transform.position;
 		Screen.showCursor = false;
-		// With no saved "SFXV" key GetFloat returns 0, which mutes every effect scaled by SFXVol.
-		SFXVol = PlayerPrefs.GetFloat("SFXV");
+		// With no saved "SFXV" key the effects stay at full volume.
+		if (PlayerPrefs.HasKey("SFXV"))
+			SFXVol = PlayerPrefs.GetFloat("SFXV");
 		isFog = RenderSettings.fog;
 		camBC = cam.backgroundColor;
 		camSR = cam.transform.rotation;
@@ -337,6 +339,7 @@ public class Control8 : MonoBehaviour
 				{
 					shootPower = 0;
 					aim1 = aim3.position;
+					charging = true;
 					spr1.enabled = true;
 					spr2.enabled = true;
 					float num1 = 0.03f;
@@ -349,7 +352,7 @@ public class Control8 : MonoBehaviour
 			// Also fires once power passes 30 while held, forcing the shot at maximum charge.
 			if (Input.GetKeyUp(KeyCode.Space) || !(shootPower <= 30))
 			{
-				if (rigidbody.velocity.magnitude < 0.1f && AllBallsVelocityIsZero())
+				if (charging && rigidbody.velocity.magnitude < 0.1f && AllBallsVelocityIsZero())
 				{
 					// Shot sound is louder with more power; full charge of 30 plays at SFXVol.
 					audio.volume = (shootPower / 30) * SFXVol;
@@ -360,6 +363,7 @@ public class Control8 : MonoBehaviour
 					rigidbody.velocity = dir * shootPower;
 					shootPower = 0;
 					CancelInvoke("ShootPowerIncrease");
+					charging = false;
 					line.SetColors(lineCol3, lineCol3);
 					spr1.enabled = false;
 					spr2.enabled = false;
@@ -367,10 +371,10 @@ public class Control8 : MonoBehaviour
 				}
 			}
 			// Falling below NearPlane costs two lives and respawns at the last resting spot, or on
-			// a "plita" object if plitiInScene.
+			// a "plita" object left when plitiInScene.
 			if (!(transform.position.y >= nearPlane.position.y))
 			{
-				if (!plitiInScene)
+				if (!plitiInScene || GameObject.FindWithTag("plita") == null)
 				{
 					lives -= 2;
 					transform.position = respawn + new Vector3(0, 0.1f, 0);

@@ -38,6 +38,7 @@ public class Control9 : MonoBehaviour
     public int lives;
     private int livesLate;
     private bool isShot;
+    private bool charging;
     private Vector3 respawn;
     private TextMesh lt1;
     private TextMesh lt2;
@@ -196,7 +197,8 @@ public class Control9 : MonoBehaviour
         mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
         camStartPos = cam.transform.position;
         Screen.showCursor = false;
-        SFXVol = PlayerPrefs.GetFloat("SFXV");
+        if (PlayerPrefs.HasKey("SFXV"))
+            SFXVol = PlayerPrefs.GetFloat("SFXV");
         isFog = RenderSettings.fog;
         camBC = cam.backgroundColor;
         camSR = cam.transform.rotation;
@@ -440,6 +442,7 @@ public class Control9 : MonoBehaviour
                     // The shot direction is fixed at press time from aim1, so turning the aim
                     // while charging does not change it.
                     aim1 = aim3.position;
+                    charging = true;
                     spr1.enabled = true;
                     spr2.enabled = true;
                     value = 0.03f;
@@ -451,7 +454,7 @@ public class Control9 : MonoBehaviour
             // Fires on Space release, or automatically once power passes 30. Power grows 0.1 per
             // tick, so the cap is reached after about 300 ticks, about 4.5 s.
             if (Input.GetKeyUp(KeyCode.Space) || !(shootPower <= 30))
-                if (!(rigidbody.velocity.magnitude >= 0.1f) && AllBallsVelocityIsZero())
+                if (charging && !(rigidbody.velocity.magnitude >= 0.1f) && AllBallsVelocityIsZero())
                 {
                     // Shot sound volume scales with power: 15 of 30 gives half of SFXVol.
                     audio.volume = shootPower / 30 * SFXVol;
@@ -462,15 +465,16 @@ public class Control9 : MonoBehaviour
                     rigidbody.velocity = dir * shootPower;
                     shootPower = 0;
                     CancelInvoke("ShootPowerIncrease");
+                    charging = false;
                     line.SetColors(lineCol3, lineCol3);
                     spr1.enabled = false;
                     spr2.enabled = false;
                     isShot = true;
                 }
             // Fell below NearPlane: costs 2 lives and the ball is put back on the last settled
-            // position, or above the tagged plate when plitiInScene is set.
+            // position, or above a tagged plate left when plitiInScene is set.
             if (!(transform.position.y >= nearPlane.position.y))
-                if (!plitiInScene)
+                if (!plitiInScene || GameObject.FindWithTag("plita") == null)
                 {
                     lives -= 2;
                     transform.position = respawn + new Vector3(0, 0.1f, 0);

@@ -140,8 +140,9 @@ public class ControlLastLev : MonoBehaviour {
 		camStartPos = cam.transform.position;
 		// cursor off, don't show
 		Screen.showCursor = false;
-		// Returns 0 when "SFXV" was never saved, which mutes every sound scaled by SFXVol.
-		SFXVol = PlayerPrefs.GetFloat ("SFXV");
+		// When "SFXV" was never saved, SFXVol stays at 1.
+		if (PlayerPrefs.HasKey ("SFXV"))
+			SFXVol = PlayerPrefs.GetFloat ("SFXV");
 		// FOG
 		isFog = RenderSettings.fog;
 		camBC = cam.backgroundColor;

@@ -111,9 +111,9 @@ public class MenuControlPause : MonoBehaviour
 		
 		VScurNewPos = VScurX[VScurPos];
 
-		// Missing keys return 0, so before the first save both volumes start at 0.
-		MusicVol = PlayerPrefs.GetFloat("MUSV");
-		SFXVol = PlayerPrefs.GetFloat("SFXV");
+		// Before the first save both volumes keep their default of 1.
+		if(PlayerPrefs.HasKey("MUSV")) MusicVol = PlayerPrefs.GetFloat("MUSV");
+		if(PlayerPrefs.HasKey("SFXV")) SFXVol = PlayerPrefs.GetFloat("SFXV");
 		
 		MVText = GameObject.Find("MusicVolText").GetComponent(typeof(TextMesh)) as TextMesh;
 		SVText = GameObject.Find("SFXVolText").GetComponent(typeof(TextMesh)) as TextMesh;

@@ -12,6 +12,7 @@ public class PointShotLineScr : MonoBehaviour {
 
 	public virtual void Start () {
 		dir = new Vector3 (1f, 0, 0.5f).normalized * spd;
+		startPos = rigidbody.position;
 		Physics.Raycast (rigidbody.position, dir, out hit, 50f);
 		points = new Vector3[20];
 	}

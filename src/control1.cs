@@ -512,22 +512,24 @@ public class Control1 : MonoBehaviour
 		if (Input.GetKey("d"))
 		{
 			// 60 degrees per second for a coarse turn; s and w give 5 degrees per second for fine
-			// aiming. Only the d key also turns the arrow, so the arrow and the marker drift apart
-			// once a or s or w is used.
+			// aiming. Each key turns the arrow with the marker.
 			aim3.RotateAround(transform.position, Vector3.up, 60f * Time.deltaTime);
 			arrow.RotateAround(transform.position, Vector3.up, 60f * Time.deltaTime);
 		}
 		if (Input.GetKey("a"))
 		{
 			aim3.RotateAround(transform.position, Vector3.up, -60f * Time.deltaTime);
+			arrow.RotateAround(transform.position, Vector3.up, -60f * Time.deltaTime);
 		}
 		if (Input.GetKey("s"))
 		{
 			aim3.RotateAround(transform.position, Vector3.up, 5f * Time.deltaTime);
+			arrow.RotateAround(transform.position, Vector3.up, 5f * Time.deltaTime);
 		}
 		if (Input.GetKey("w"))
 		{
 			aim3.RotateAround(transform.position, Vector3.up, -5f * Time.deltaTime);
+			arrow.RotateAround(transform.position, Vector3.up, -5f * Time.deltaTime);
 		}
 		// A speed below 0.1 counts as stopped; the leftover speed is zeroed so the next shot
 		// starts from rest.

@@ -65,6 +65,7 @@ public class Control5 : MonoBehaviour
     private int livesLate;
 
     private bool isShot;
+    private bool charging;
 
     private Vector3 respawn;
 
@@ -380,6 +381,7 @@ public class Control5 : MonoBehaviour
                 {
                     shootPower = 0;
                     aim1 = aim3.position;
+                    charging = true;
                     spr1.enabled = true;
                     spr2.enabled = true;
                     Vector2 offset = spr1.sharedMaterial.mainTextureOffset;
@@ -393,7 +395,7 @@ public class Control5 : MonoBehaviour
             // then stays within 0 to 1.
             if ((Input.GetKeyUp(KeyCode.Space) || shootPower > 30))
             {
-                if ((!(rigidbody.velocity.magnitude >= 0.1F) && AllBallsVelocityIsZero()))
+                if (charging && (!(rigidbody.velocity.magnitude >= 0.1F) && AllBallsVelocityIsZero()))
                 {
                     audio.volume = (shootPower / 30);
                     audio.Play();
@@ -405,6 +407,7 @@ public class Control5 : MonoBehaviour
                     rigidbody.velocity = (dir * shootPower);
                     shootPower = 0;
                     CancelInvoke("ShootPowerIncrease");
+                    charging = false;
                     line.SetColors(lineCol3, lineCol3);
                     spr1.enabled = false;
                     spr2.enabled = false;
@@ -415,7 +418,7 @@ public class Control5 : MonoBehaviour
             // on it instead of at the last resting point.
             if ((!(transform.position.y >= nearPlane.position.y)))
             {
-                if (!plitiInScene)
+                if (!plitiInScene || GameObject.FindWithTag("plita") == null)
                 {
                     lives = (lives - 2);
                     transform.position = (respawn + new Vector3(0, 0.1F, 0));

@@ -239,7 +239,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void FallWithTilesInTheSceneLandsOnARemainingTile()
+	public void FallWithTilesInTheSceneLandsOnARemainingTileOrWhereItRestedWhenNoneIsLeft()
 	{
 		Control control = Level();
 		control.plitiInScene = true;
@@ -249,6 +249,13 @@ public class LevelTests
 		Host.Frame();
 		Assert.Equal(4, control.lives);
 		Near(GameObject.Find("Plita2").transform.position + new Vector3(0, 0.5f, 0), Ball.transform.position);
+		Ball.transform.position = new Vector3(75, BallY, -56);
+		Host.Frame();
+		Host.Send(Ball, "OnCollisionExit", new Collision(GameObject.Find("Plita2")));
+		Play.Fall(Ball);
+		Host.Frame();
+		Assert.Equal(2, control.lives);
+		Near(new Vector3(75, BallY + 0.1f, -56), Ball.transform.position);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -337,6 +344,21 @@ public class LevelTests
 		Assert.Equal(0.55f, float.Parse(Saved("SFXV"), System.Globalization.CultureInfo.InvariantCulture), 3);
 		Assert.Equal("8", Saved("AASAV"));
 		Assert.Equal("0", Saved("VSSAV"));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void VolumesNeverSavedStayFullInThePauseMenuAndForControl()
+	{
+		Play.Scene(1);
+		Assert.Equal(1, Control.SFXVol);
+		Play.Keys("escape");
+		Assert.Equal("100", Play.Get<TextMesh>("MusicVolText").text);
+		Assert.Equal("100", Play.Get<TextMesh>("SFXVolText").text);
+		Play.Keys("escape");
+		Assert.Equal(1, Control.SFXVol);
+		Assert.Equal("1", Saved("MUSV"));
+		Assert.Equal("1", Saved("SFXV"));
 		Assert.Empty(Host.Errors);
 	}
 

@@ -446,8 +446,7 @@ public class PieceTests
 		Host.Send(probe.gameObject, "OnCollisionEnter", new Collision(GameObject.Find("Table"))); // it lands
 		Host.Frame();
 		Vector3 dir = probe.velocity;
-		Assert.Equal(5, dir.magnitude, 3);
-		Assert.Equal(0, dir.y);
+		Assert.True(Vector3.Distance(new Vector3(2, 0, -1).normalized * 5, dir) < 0.01f); // Start's ray, off the back wall
 		Assert.Contains(Host.Drawn, d => d.What == dir.ToString());
 		RaycastHit hit;
 		Assert.True(Physics.Raycast(probe.position, dir, out hit, 50));

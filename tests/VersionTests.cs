@@ -79,6 +79,40 @@ public class VersionTests
 		Assert.Empty(Host.Errors);
 	}
 
+	[Theory]
+	[InlineData(typeof(Control1))]
+	[InlineData(typeof(Control2))]
+	public void ArrowTurnsWithTheAimForEveryAimKey(Type control)
+	{
+		Level(control);
+		Play.Keys("a", 20);
+		Play.Keys("s", 20);
+		Play.Keys("w", 10);
+		Vector3 ball = Play.Get<Transform>("BallMain").position;
+		Near((Play.Get<Transform>("Aim").position - ball).normalized, (Play.Get<Transform>("arrow").position - ball).normalized);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[InlineData(typeof(Control))] // L3's controller too
+	[InlineData(typeof(Control3))]
+	[InlineData(typeof(Control4))]
+	[MemberData(nameof(Control5To9))]
+	public void SpacePressedWhileABallRollsShootsNothingOnRelease(Type control)
+	{
+		Component ctl = Level(control);
+		Rigidbody other = Play.Get<Rigidbody>("Ball1");
+		other.velocity = new Vector3(0, 0, 3);
+		Host.Held.Add("space");
+		Host.Frame();
+		other.velocity = Vector3.zero;
+		Play.Keys("space", 5);
+		Host.Frames(50);
+		Assert.Equal(0, Play.Get<Rigidbody>("BallMain").velocity.magnitude);
+		Assert.Equal(6, Lives(ctl));
+		Assert.Empty(Host.Errors);
+	}
+
 	// Nothing in an older level raises ballsIn (BallScript counts into Control only): it is public for
 	// that, and each version compares it with the balls tagged "ball" it found at Start.
 	[Theory]
@@ -157,6 +191,20 @@ public class VersionTests
 		Rigidbody ball = Play.Get<Rigidbody>("BallMain");
 		Near(BallStart + new Vector3(0, above, 0), ball.position);
 		Assert.Equal(0, ball.velocity.magnitude);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[MemberData(nameof(Control5To9))]
+	public void FallWithEveryTileBrokenPutsTheBallAboveWhereItRested(Type control)
+	{
+		Component ctl = Level(control);
+		control.GetField("plitiInScene").SetValue(ctl, true);
+		foreach (string tile in new[] { "Plita1", "Plita2" })
+			Host.Send(GameObject.Find("BallMain"), "OnCollisionExit", new Collision(GameObject.Find(tile)));
+		Fall();
+		Assert.Equal(4, Lives(ctl));
+		Near(BallStart + new Vector3(0, 0.1f, 0), Play.Get<Rigidbody>("BallMain").position);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -313,6 +361,18 @@ public class VersionTests
 		AudioSource sound = ball.transform.Find("CollideWithWallSnd").GetComponent<AudioSource>();
 		Assert.True(sound.isPlaying);
 		Assert.Equal(volume, sound.volume, 3);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[MemberData(nameof(Control6ToLastLevel))]
+	public void EffectsVolumeNeverSavedStaysFull(Type control)
+	{
+		Level(control, false);
+		Rigidbody ball = Play.Get<Rigidbody>("BallMain");
+		ball.velocity = new Vector3(0, 0, 15);
+		Host.Send(ball.gameObject, "OnCollisionEnter", new Collision(GameObject.Find("WallBack")));
+		Assert.Equal(0.5f, ball.transform.Find("CollideWithWallSnd").GetComponent<AudioSource>().volume, 3);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -481,11 +541,11 @@ public class VersionTests
 	// --- helpers ---
 
 	// Plays level 1 with the controller (the last level, scene 2, for ControlLastLev) on prefs holding the
-	// effects volume 0.6 that the menu's first run saves; returns the controller.
-	static Component Level(Type control)
+	// effects volume 0.6 that the menu's first run saves (or none); returns the controller.
+	static Component Level(Type control, bool sfxvSaved = true)
 	{
 		Play.Fresh();
-		PlayerPrefs.SetFloat("SFXV", 0.6f);
+		if (sfxvSaved) PlayerPrefs.SetFloat("SFXV", 0.6f);
 		Scenes.Register(null, control);
 		Application.LoadLevel(control == typeof(ControlLastLev) ? 2 : 1);
 		Host.Frame();
