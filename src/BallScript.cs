@@ -140,6 +140,7 @@ public class BallScript : MonoBehaviour
 				rigidbody.velocity = Vector3.zero;
 				rigidbody.isKinematic = true;
 				renderer.enabled = false;
+				light.enabled = false;
 			}
 		}
 		if (col.transform.tag == "stolStenka")

@@ -125,7 +125,7 @@ public class Control : MonoBehaviour {
 
 			//создаем цвета
 			lineCol1 = new Color(0, 0, 255, 255); //фиолетовый 100%
-			lineCol2 = new Color(0,0,255,1); // фиолетовый 0%
+			lineCol2 = new Color(0,0,255,0); // фиолетовый 0%
 			lineCol3 = new Color(0, 0, 0, 0); //прозрачный 100%
 
 		spr1 = GameObject.Find("Plane_000").GetComponent<Renderer>();
@@ -339,9 +339,8 @@ public class Control : MonoBehaviour {
 			if(ballsInLate==ballsIn)
 			lives--;
 
-		// When both winning and losing happen on the same turn, both Invokes are queued for 2
-		// seconds. The level switch is decided by whichever fires first.
-		if(ballsIn==ballsTotal){
+		// When the last ball goes in on the turn that the lives run out, the level restarts.
+		if(ballsIn==ballsTotal&&lives>=1){
 			hideQuadNewA = 1;
 			Invoke("NewLev",2);
 		}

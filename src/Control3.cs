@@ -62,7 +62,7 @@ public class Control3 : MonoBehaviour {
 		// Color components are 0..1, so 255 clamps to full; lineCol3 is fully transparent and
 		// hides the line after a shot.
 		lineCol1 = new Color(0, 0, 255, 255);
-		lineCol2 = new Color(0, 0, 255, 1);
+		lineCol2 = new Color(0, 0, 255, 0);
 		lineCol3 = new Color(0, 0, 0, 0);
 		spr1 = GameObject.Find("Plane_000").GetComponent<Renderer>();
 		spr2 = GameObject.Find("Plane_001").GetComponent<Renderer>();
@@ -166,20 +166,26 @@ public class Control3 : MonoBehaviour {
 					ta = 1;
 					lt1.text = lives.ToString();
 					lt1.transform.position = new Vector3(transform.position.x - 1.407906f, transform.position.y, transform.position.z + 0.4288788f);
+					CancelInvoke("HideTextLives");
 					InvokeRepeating("HideTextLives", 0.0F, 0.1F);
 					ta2 = 1;
 					lt2.text = (lives - livesLate).ToString();
 					lt2.transform.position = new Vector3(transform.position.x - 1.407906f, transform.position.y, transform.position.z + 0.4288788f);
+					CancelInvoke("HideTextLivesChangeMinus");
+					CancelInvoke("HideTextLivesChangePlus");
 					InvokeRepeating("HideTextLivesChangeMinus", 0.0F, 0.1F);
 				}
 				if(lives > livesLate) {
 					ta = 1;
 					lt1.text = lives.ToString();
 					lt1.transform.position = new Vector3(transform.position.x - 1.407906f, transform.position.y, transform.position.z + 0.4288788f);
+					CancelInvoke("HideTextLives");
 					InvokeRepeating("HideTextLives", 0.0F, 0.1F);
 					ta2 = 1;
 					lt2.text = "+" + (lives - livesLate).ToString();
 					lt2.transform.position = new Vector3(transform.position.x - 1.407906f, transform.position.y, transform.position.z + 0.4288788f);
+					CancelInvoke("HideTextLivesChangeMinus");
+					CancelInvoke("HideTextLivesChangePlus");
 					InvokeRepeating("HideTextLivesChangePlus", 0.0F, 0.1F);
 				}
 				// Snapshot counts after the notices so the next shot is compared against this
@@ -190,7 +196,7 @@ public class Control3 : MonoBehaviour {
 		}
 		if(rigidbody.velocity.magnitude < 0.1f && !Input.GetKey(KeyCode.Space) && AllBallsVelocityIsZero())
 			line.SetColors(lineCol1, lineCol2);
-		if(ballsIn == ballsTotal)
+		if(ballsIn == ballsTotal && lives >= 1)
 			Application.LoadLevel(Application.loadedLevel + 1);
 		if(lives < 1)
 			Application.LoadLevel(Application.loadedLevel);

@@ -88,7 +88,7 @@ public class Control4 : MonoBehaviour
 		
 		line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
 		lineCol1 = new Color(0, 0, 255, 255);
-		lineCol2 = new Color(0, 0, 255, 1);
+		lineCol2 = new Color(0, 0, 255, 0);
 		lineCol3 = new Color(0, 0, 0, 0);
 		spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
 		spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
@@ -233,12 +233,13 @@ public class Control4 : MonoBehaviour
 					ta = 1;
 					lt1.text = lives.ToString();
 					lt1.transform.position = new Vector3(this.transform.position.x - 1.407906f, this.transform.position.y, this.transform.position.z + 0.4288788f);
-					
+					CancelInvoke("HideTextLives");
 					InvokeRepeating("HideTextLives", 0, 0.1f);
 					ta2 = 1;
 					lt2.text = (lives - livesLate).ToString();
 					lt2.transform.position = new Vector3(this.transform.position.x - 1.407906f, this.transform.position.y, this.transform.position.z + 0.4288788f);
-					
+					CancelInvoke("HideTextLivesChangeMinus");
+					CancelInvoke("HideTextLivesChangePlus");
 					InvokeRepeating("HideTextLivesChangeMinus", 0, 0.1f);
 				}
 				if (lives > livesLate)
@@ -246,12 +247,13 @@ public class Control4 : MonoBehaviour
 					ta = 1;
 					lt1.text = lives.ToString();
 					lt1.transform.position = new Vector3(this.transform.position.x - 1.407906f, this.transform.position.y, this.transform.position.z + 0.4288788f);
-					
+					CancelInvoke("HideTextLives");
 					InvokeRepeating("HideTextLives", 0, 0.1f);
 					ta2 = 1;
 					lt2.text = "+" + (lives - livesLate).ToString();
 					lt2.transform.position = new Vector3(this.transform.position.x - 1.407906f, this.transform.position.y, this.transform.position.z + 0.4288788f);
-					
+					CancelInvoke("HideTextLivesChangeMinus");
+					CancelInvoke("HideTextLivesChangePlus");
 					InvokeRepeating("HideTextLivesChangePlus", 0, 0.1f);
 				}
 				ballsInLate = ballsIn;
@@ -262,7 +264,7 @@ public class Control4 : MonoBehaviour
 			line.SetColors(lineCol1, lineCol2);
 		// Reached when every counted ball has been potted. ballsIn is public and is changed
 		// outside this class.
-		if (ballsIn == ballsTotal)
+		if (ballsIn == ballsTotal && lives >= 1)
 			Application.LoadLevel(Application.loadedLevel + 1);
 		if (lives < 1)
 			Application.LoadLevel(Application.loadedLevel);

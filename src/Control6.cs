@@ -77,7 +77,7 @@ public class Control6 : MonoBehaviour
         aim3.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + 7);
         line = (LineRenderer) GameObject.Find("line").GetComponent(typeof (LineRenderer));
         lineCol1 = new Color(0f, 0f, 255f, 255f);
-        lineCol2 = new Color(0f, 0f, 255f, 1f);
+        lineCol2 = new Color(0f, 0f, 255f, 0f);
         lineCol3 = new Color(0f, 0f, 0f, 0f);
         spr1 =
               (Renderer)
@@ -248,7 +248,7 @@ public class Control6 : MonoBehaviour
                     // this shot.
                     if (ballsInLate == ballsIn)
                         lives--;
-                    if (ballsIn == ballsTotal)
+                    if (ballsIn == ballsTotal && lives >= 1)
                     {
                         hideQuadNewA = 1;
                         Invoke("NewLev", 2);

@@ -154,7 +154,7 @@ public class Control7 : MonoBehaviour
 		this.aim3.position = position3;
 		this.line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
 		this.lineCol1 = new Color(0f, 0f, 255f, 255f);
-		this.lineCol2 = new Color(0f, 0f, 255f, 1f);
+		this.lineCol2 = new Color(0f, 0f, 255f, 0f);
 		this.lineCol3 = new Color(0f, 0f, 0f, 0f);
 		this.spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
 		this.spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
@@ -358,7 +358,7 @@ public class Control7 : MonoBehaviour
 					{
 						this.lives--;
 					}
-					if (this.ballsIn == this.ballsTotal)
+					if (this.ballsIn == this.ballsTotal && this.lives >= 1)
 					{
 						this.hideQuadNewA = 1;
 						this.Invoke("NewLev", 2);

@@ -90,10 +90,10 @@ public class Control8 : MonoBehaviour
 		Transform transform3 = aim3;
 		transform3.position = new Vector3(aim3.position.x, aim3.position.y, this.transform.position.z + 7);
 		line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
-		// Color takes 0..1 channels, so 255 saturates to 1; lineCol2 ends up equal to lineCol1 and
-		// lineCol3 is fully transparent.
+		// Color takes 0..1 channels, so 255 saturates to 1; lineCol2 is lineCol1 fully transparent,
+		// as is lineCol3.
 		lineCol1 = new Color(0, 0, 255, 255);
-		lineCol2 = new Color(0, 0, 255, 1);
+		lineCol2 = new Color(0, 0, 255, 0);
 		lineCol3 = new Color(0, 0, 0, 0);
 		spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
 		spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
@@ -284,13 +284,12 @@ public class Control8 : MonoBehaviour
 					// A shot that pots no ball costs one life.
 					if (ballsInLate == ballsIn)
 						lives -= 1;
-					if (ballsIn == ballsTotal)
+					// Running out of lives on the shot that brings the last ball in restarts the level.
+					if (ballsIn == ballsTotal && lives >= 1)
 					{
 						hideQuadNewA = 1;
 						Invoke("NewLev", 2);
 					}
-					// Both this and the win branch can fire on the same shot, scheduling a level
-					// load and a restart.
 					if (lives < 1)
 					{
 						hideQuadNewA = 1;

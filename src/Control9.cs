@@ -133,7 +133,7 @@ public class Control9 : MonoBehaviour
         aim3.position = vec;
         line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
         lineCol1 = new Color(0, 0, 255, 255);
-        lineCol2 = new Color(0, 0, 255, 1);
+        lineCol2 = new Color(0, 0, 255, 0);
         lineCol3 = new Color((float)0.0 / 255, (float)0.0 / 255, (float)0.0 / 255, (float)0.0 / 255);
         spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
         spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
@@ -382,9 +382,9 @@ public class Control9 : MonoBehaviour
                     // settled shot, the shot pocketed nothing and costs one life.
                     if (ballsInLate == ballsIn)
                         lives--;
-                    // Both the win and the loss check can fire on the same frame; each starts the
-                    // fade and its own level load 2 seconds later.
-                    if (ballsIn == ballsTotal)
+                    // Each check starts the fade and its own level load 2 seconds later; the win
+                    // counts only while lives are left.
+                    if (ballsIn == ballsTotal && lives >= 1)
                     {
                         hideQuadNewA = 1;
                         Invoke("NewLev", 2);

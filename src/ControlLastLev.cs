@@ -78,9 +78,9 @@ public class ControlLastLev : MonoBehaviour {
 		// LINE
 		line = (LineRenderer)GameObject.Find ("line").GetComponent (typeof(LineRenderer));
 		// Color takes 0..1 floats, so 255 saturates; lineCol1 is opaque blue and lineCol2 is blue
-		// with alpha 1, also opaque.
+		// with alpha 0, fully transparent.
 		lineCol1 = new Color (0, 0, 255, 255);
-		lineCol2 = new Color (0, 0, 255, 1);
+		lineCol2 = new Color (0, 0, 255, 0);
 		lineCol3 = new Color (0, 0, 0, 0);
 		// SPR1 SPR2
 		spr1 = (Renderer)GameObject.Find ("Plane_000").GetComponent (typeof(Renderer));

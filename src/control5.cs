@@ -143,7 +143,7 @@ public class Control5 : MonoBehaviour
         aim3.position = position;
         line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
         lineCol1 = new Color((byte)0, (byte)0, (byte)255, (byte)255);
-        lineCol2 = new Color((byte)0, (byte)0, (byte)255, (byte)1);
+        lineCol2 = new Color((byte)0, (byte)0, (byte)255, (byte)0);
         lineCol3 = new Color((byte)0, (byte)0, (byte)0, (byte)0);
         spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
         spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
@@ -324,9 +324,9 @@ public class Control5 : MonoBehaviour
                     {
                         lives--;
                     }
-                    // Both checks can pass on the same settle, scheduling NewLev and Rest
-                    // together, and each fades the screen for two seconds first.
-                    if (ballsIn == ballsTotal)
+                    // When both could pass on the same settle, only Rest is scheduled; either
+                    // fades the screen for two seconds first.
+                    if (ballsIn == ballsTotal && lives >= 1)
                     {
                         hideQuadNewA = 1;
                         Invoke("NewLev", 2);
