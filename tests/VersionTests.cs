@@ -352,27 +352,20 @@ public class VersionTests
 	[InlineData(typeof(Control8), 0.3f)]
 	[InlineData(typeof(Control9), 0.3f)]
 	[InlineData(typeof(ControlLastLev), 0.3f)]
-	public void WallContactSoundsAtSpeedOverThirty(Type control, float volume)
+	[InlineData(typeof(Control6), 0.5f, false)] // an effects volume never saved stays 1
+	[InlineData(typeof(Control7), 0.5f, false)]
+	[InlineData(typeof(Control8), 0.5f, false)]
+	[InlineData(typeof(Control9), 0.5f, false)]
+	[InlineData(typeof(ControlLastLev), 0.5f, false)]
+	public void WallContactSoundsAtSpeedOverThirty(Type control, float volume, bool sfxvSaved = true)
 	{
-		Level(control);
+		Level(control, sfxvSaved);
 		Rigidbody ball = Play.Get<Rigidbody>("BallMain");
 		ball.velocity = new Vector3(0, 0, 15);
 		Host.Send(ball.gameObject, "OnCollisionEnter", new Collision(GameObject.Find("WallBack")));
 		AudioSource sound = ball.transform.Find("CollideWithWallSnd").GetComponent<AudioSource>();
 		Assert.True(sound.isPlaying);
 		Assert.Equal(volume, sound.volume, 3);
-		Assert.Empty(Host.Errors);
-	}
-
-	[Theory]
-	[MemberData(nameof(Control6ToLastLevel))]
-	public void EffectsVolumeNeverSavedStaysFull(Type control)
-	{
-		Level(control, false);
-		Rigidbody ball = Play.Get<Rigidbody>("BallMain");
-		ball.velocity = new Vector3(0, 0, 15);
-		Host.Send(ball.gameObject, "OnCollisionEnter", new Collision(GameObject.Find("WallBack")));
-		Assert.Equal(0.5f, ball.transform.Find("CollideWithWallSnd").GetComponent<AudioSource>().volume, 3);
 		Assert.Empty(Host.Errors);
 	}
 
