@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -289,7 +288,7 @@ public class Control6 : MonoBehaviour
                     {
                         ta2 = 1;
                         lt2.renderer.enabled = true;
-                        lt2.text = RuntimeServices.op_Addition("+", (lives - livesLate).ToString());
+                        lt2.text = "+" + (lives - livesLate).ToString();
                         lt2.transform.position = new Vector3(transform.position.x - 1.407906f,
                                                         transform.position.y,
                                                         transform.position.z + 0.4288788f);

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -396,7 +395,7 @@ public class Control7 : MonoBehaviour
 					{
 						this.ta2 = 1;
 						this.lt2.renderer.enabled = true;
-						this.lt2.text = RuntimeServices.op_Addition("+", (this.lives - this.livesLate).ToString());
+						this.lt2.text = "+" + (this.lives - this.livesLate).ToString();
 						this.lt2.gameObject.transform.position = new Vector3(this.transform.position.x - 1.407906f, this.transform.position.y, this.transform.position.z + 0.4288788f);
 						this.CancelInvoke("HideTextLivesChangePlus");
 						this.CancelInvoke("HideTextLivesChangeMinus");

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Moves a highlight bar between seven menu rows by keyboard or mouse hover, easing it toward the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Pause menu with six rows: resolution, anti-aliasing, vertical sync, music volume, effects volume

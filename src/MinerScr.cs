@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Every ten seconds places a mine at a random point inside a fixed rectangle, where no object of
