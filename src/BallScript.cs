@@ -33,7 +33,7 @@ public class BallScript : MonoBehaviour
 		mb = (Control)GameObject.Find("BallMain").GetComponent(typeof(Control));
 		colWithWallSnd = (AudioSource)transform.Find("CollideWithWallSnd").GetComponent(typeof(AudioSource));
 		// Falling off the table is checked once a second, not every frame.
-		InvokeRepeating("TestY", (float)0, (float)1);
+		InvokeRepeating("TestY", 0, 1);
 		nearPlane = (Transform)GameObject.Find("NearPlane").GetComponent(typeof(Transform));
 		lt = light;
 		newLtInt = lt.intensity;
@@ -49,20 +49,20 @@ public class BallScript : MonoBehaviour
 			// Velocity between 0.001 and 0.1 is swapped for a small downward push, so a ball
 			// creeping almost to rest keeps moving instead of stalling; a ball already at rest is
 			// left alone.
-			if (!(rigidbody.velocity.magnitude >= 0.10000000149011612f))
+			if (!(rigidbody.velocity.magnitude >= 0.1f))
 			{
-				if (!(rigidbody.velocity.magnitude <= 0.0010000000474974513f))
+				if (!(rigidbody.velocity.magnitude <= 0.001f))
 				{
-					rigidbody.velocity = new Vector3((float)0, -0.10000000149011612f, (float)0);
+					rigidbody.velocity = new Vector3(0, -0.1f, 0);
 				}
 			}
 			// Once the ball drops below NearPlaneDecLt its glow target becomes zero, and the Lerp
 			// below fades it out over several frames.
 			if (!(transform.position.y >= nearPlaneDecLt.position.y))
 			{
-				newLtInt = (float)0;
+				newLtInt = 0;
 			}
-			lt.intensity = Mathf.Lerp(lt.intensity, newLtInt, Time.deltaTime * 0.699999988079071f);
+			lt.intensity = Mathf.Lerp(lt.intensity, newLtInt, Time.deltaTime * 0.7f);
 		}
 	}
 
@@ -121,19 +121,16 @@ public class BallScript : MonoBehaviour
 		{
 			if (col.transform.name == "Mine")
 			{
-				UnityEngine.Object.Instantiate(mineExp, col.transform.position + new Vector3((float)0, (float)1, (float)0), Quaternion.identity);
+				UnityEngine.Object.Instantiate(mineExp, col.transform.position + new Vector3(0, 1, 0), Quaternion.identity);
 				mineSnd.transform.position = col.transform.position;
 				mineSnd.volume = mb.SFXVol;
 				mineSnd.Play();
 				UnityEngine.Object.Destroy(col.gameObject);
-				float num;
 				// Dropping the ball 10 units lower puts it under NearPlane, and ballOut keeps
 				// TestY from counting it again.
-				num = transform.position.y - 10;
-				Vector3 vector;
-				vector = transform.position;
-				vector.y = num;
-				transform.position = vector;
+				Vector3 pos = transform.position;
+				pos.y = transform.position.y - 10;
+				transform.position = pos;
 				ballOut = true;
 				mb.ballsIn = mb.ballsIn + 1;
 				mb.lives = mb.lives - 2;
@@ -156,9 +153,5 @@ public class BallScript : MonoBehaviour
 				colWithWallSnd.Play();
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -46,7 +45,7 @@ public class MineMakerScr : MonoBehaviour
 			}
 			// The int Range excludes its max, so offsets run -3..2 and the yaw runs 1..358
 			// degrees. The height is fixed for every field.
-			mnn = (Transform)UnityEngine.Object.Instantiate(mine, new Vector3(mineFields[mineFieldsNum].x + (float)UnityEngine.Random.Range(-3, 3), -0.7349637f, mineFields[mineFieldsNum].z + (float)UnityEngine.Random.Range(-3, 3)), Quaternion.Euler(270f, UnityEngine.Random.Range(1, 359), 0f));
+			mnn = (Transform)UnityEngine.Object.Instantiate(mine, new Vector3(mineFields[mineFieldsNum].x + UnityEngine.Random.Range(-3, 3), -0.7349637f, mineFields[mineFieldsNum].z + UnityEngine.Random.Range(-3, 3)), Quaternion.Euler(270f, UnityEngine.Random.Range(1, 359), 0f));
 			mnn.name = "Mine";
 			// The second mine is rolled independently, so both can land on the same field.
 			rr = UnityEngine.Random.Range(0, 100);
@@ -62,7 +61,7 @@ public class MineMakerScr : MonoBehaviour
 			{
 				mineFieldsNum = 2;
 			}
-			mnn = (Transform)UnityEngine.Object.Instantiate(mine, new Vector3(mineFields[mineFieldsNum].x + (float)UnityEngine.Random.Range(-3, 3), -0.7349637f, mineFields[mineFieldsNum].z + (float)UnityEngine.Random.Range(-3, 3)), Quaternion.Euler(270f, UnityEngine.Random.Range(1, 359), 0f));
+			mnn = (Transform)UnityEngine.Object.Instantiate(mine, new Vector3(mineFields[mineFieldsNum].x + UnityEngine.Random.Range(-3, 3), -0.7349637f, mineFields[mineFieldsNum].z + UnityEngine.Random.Range(-3, 3)), Quaternion.Euler(270f, UnityEngine.Random.Range(1, 359), 0f));
 			mnn.name = "Mine";
 		}
 	}

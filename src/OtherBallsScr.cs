@@ -4,8 +4,7 @@ using UnityEngine;
 public class OtherBallsScr : MonoBehaviour {
 	public virtual void OnTriggerEnter (Collider col) {
 		if (col.tag == "ball") {
-			BallScript bs = null;
-			bs = (BallScript)col.gameObject.GetComponent ("BallScript");
+			BallScript bs = (BallScript)col.gameObject.GetComponent ("BallScript");
 			bs.inLunka = true;
 		}
 	}
