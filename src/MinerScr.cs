@@ -12,7 +12,7 @@ public class MinerScr : MonoBehaviour
 	public int maxMine = 1;
 	float xx,zz;
 	RaycastHit hit;
-	int hui;
+	int tries;
 	Transform mnn;
 	int mines;	
 	public void Start ()
@@ -23,7 +23,7 @@ public class MinerScr : MonoBehaviour
 	
 	public void CreateMine()
 	{
-    	hui = 0;
+    	tries = 0;
 		while(true)
 		{
 			xx = Random.Range(66.36755f,82.60691f);
@@ -43,10 +43,10 @@ public class MinerScr : MonoBehaviour
 			break;
 			}
 			
-			hui++;
+			tries++;
 			
 			// Gives up after 101 failed tries; the next scheduled call tries again.
-			if(hui > 100)
+			if(tries > 100)
 			{
 			return;
 			}

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [Serializable]
@@ -13,7 +12,7 @@ public class MusicScr : MonoBehaviour
 
 	private int n;
 
-	private bool fckply;
+	private bool playStarted;
 
 	private bool ishelp;
 
@@ -24,7 +23,7 @@ public class MusicScr : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Keeps the music playing across scene loads and while the app is unfocused.
-		DontDestroyOnLoad(((Component)transform).gameObject);
+		DontDestroyOnLoad(transform.gameObject);
 		Application.runInBackground = true;
 	}
 
@@ -49,7 +48,7 @@ public class MusicScr : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (fckply)
+		if (playStarted)
 		{
 			// Set from outside to push a new MUSICVL to all tracks once.
 			if (MUSICVLC)
@@ -101,7 +100,7 @@ public class MusicScr : MonoBehaviour
 
 	public virtual void Updatee()
 	{
-		fckply = true;
+		playStarted = true;
 	}
 
 	public virtual void OnGUI()
@@ -109,7 +108,7 @@ public class MusicScr : MonoBehaviour
 		if (ishelp)
 		{
 			// A 500x500 label centred on the screen.
-			GUI.Label(new Rect((float)(Screen.width / 2 - 250), (float)(Screen.height / 2 - 250), 500f, 500f), tx, st);
+			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 250, 500f, 500f), tx, st);
 		}
 	}
 }
