@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Level play (jobs L1-L11): scene 1 of the start with Control on "BallMain" and MenuControlPause on the
+// Level play: scene 1 of the start with Control on "BallMain" and MenuControlPause on the
 // pause menu, played by keys, the mouse and contact handlers as the host would.
 public class LevelTests
 {

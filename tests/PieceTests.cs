@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Other balls (B1-B3) and the level pieces (P1-P14) in the example's level scene (scene 1). The test does the
-// host's part: calls a piece's contact handler, moves a ball or sets the tilt, then runs frames.
+// Other balls and the level pieces in the example's level scene (scene 1). The test does the host's part:
+// calls a piece's contact handler, moves a ball or sets the tilt, then runs frames.
 public class PieceTests
 {
 	// ---- Other balls ----

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The last level (X1, scene 2 with ControlLastLev) and the older versions (V1-V4): the older controllers
+// The last level (scene 2 with ControlLastLev) and the older versions: the older controllers
 // played in the example's level scene, the older menus in its menu scene.
 public class VersionTests
 {
@@ -94,7 +94,7 @@ public class VersionTests
 	}
 
 	[Theory]
-	[InlineData(typeof(Control))] // L3's controller too
+	[InlineData(typeof(Control))] // the level play's controller too
 	[InlineData(typeof(Control3))]
 	[InlineData(typeof(Control4))]
 	[MemberData(nameof(Control5To9))]
