@@ -178,7 +178,7 @@ public class Control : MonoBehaviour {
 		lt.intensity = 0;
 
 		hideQuad = GameObject.Find("HideQuad").GetComponent<Renderer>();
-		hideQuad.sharedMaterial.color = new Color(0,0,0,1);
+		hideQuad.sharedMaterial.color = new Color(0,0,0,hideQuadStartA);
 
 		mineSnd = GameObject.Find("MineSnd").GetComponent<AudioSource>();
 

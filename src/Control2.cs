@@ -110,11 +110,10 @@ public class Control2 : MonoBehaviour {
 				// The bounce is computed from the incoming segment hit.point - startPos, so
 				// startPos must still hold the previous hit when this runs.
 				ray.direction = Vector3.Reflect(hit.point - startPos, hit.normal).normalized;
-				int i = 0;
 				Vector3 rayDir = ray.direction;
 				// Flatten the reflected ray onto the table plane so the preview never climbs or
 				// dips after a bounce.
-				rayDir.y = i;
+				rayDir.y = 0;
 				ray.direction = rayDir;
 				// Whole segments are added while the running length stays within lineLen; e.g.
 				// hits at 8 and 15 units fit, a third of 6 would exceed 20.
@@ -269,5 +268,4 @@ public class Control2 : MonoBehaviour {
 		}
 		return true;
 	}
-	public virtual void Main() {}
 }

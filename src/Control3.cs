@@ -98,9 +98,8 @@ public class Control3 : MonoBehaviour {
 			if(Physics.Raycast(ray, out hit, 100)) {
 				ray.origin = hit.point;
 				ray.direction = Vector3.Reflect(hit.point - startPos, hit.normal).normalized;
-				int i = 0;
 				Vector3 rayDir = ray.direction;
-				rayDir.y = i;
+				rayDir.y = 0;
 				ray.direction = rayDir;
 				if(currentLineLen + Vector3.Distance(hit.point, startPos) <= lineLen) {
 					currentLineLen += Vector3.Distance(hit.point, startPos);
@@ -207,11 +206,10 @@ public class Control3 : MonoBehaviour {
 				charging = true;
 				spr1.enabled = true;
 				spr2.enabled = true;
-				int i = 0;
 				// The power bar texture offset is reset to 0 before charging; ShootPowerIncrease
 				// then scrolls it 0.00156 per tick.
 				Vector2 v2 = spr1.sharedMaterial.mainTextureOffset;
-				v2.x = i;
+				v2.x = 0;
 				spr1.sharedMaterial.mainTextureOffset = v2;
 				// Ticks every 0.015 s adding 0.1, so the 30 cap is reached after about 300 ticks,
 				// roughly 4.5 seconds.
@@ -246,9 +244,8 @@ public class Control3 : MonoBehaviour {
 	}
 	public virtual void ShootPowerIncrease() {
 		shootPower += 0.1f;
-		float ff = spr1.sharedMaterial.mainTextureOffset.x + 0.00156f;
 		Vector2 v2 = spr1.sharedMaterial.mainTextureOffset;
-		v2.x = ff;
+		v2.x = spr1.sharedMaterial.mainTextureOffset.x + 0.00156f;
 		spr1.sharedMaterial.mainTextureOffset = v2;
 	}
 	public virtual void HideTextLives() {
@@ -312,5 +309,4 @@ public class Control3 : MonoBehaviour {
 			colWithWallSnd.Play();
 		}
 	}
-	public virtual void Main() {}
 }

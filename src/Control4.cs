@@ -65,25 +65,16 @@ public class Control4 : MonoBehaviour
 		for (int i = 0; i < ballsTotal; i++)
 			balls[i] = ballsGO[i].rigidbody;
 		aim3 = (Transform)GameObject.Find("Aim").GetComponent(typeof(Transform));
-		Vector3 aimPosX = this.transform.position;
-		var posX = aimPosX.x;
-		aimPosX = aim3.position;
-		var newX = posX;
-		aimPosX.x = newX;
+		Vector3 aimPosX = aim3.position;
+		aimPosX.x = this.transform.position.x;
 		aim3.position = aimPosX;
-		Vector3 aimPosY = this.transform.position;
-		var posY = aimPosY.y;
-		aimPosY = aim3.position;
-		var newY = posY;
-		aimPosY.y = newY;
+		Vector3 aimPosY = aim3.position;
+		aimPosY.y = this.transform.position.y;
 		aim3.position = aimPosY;
 		// The aim marker starts at the cue ball's x and y, 7 units ahead along z. Aiming later
 		// rotates it around the ball, so this sets the rotation radius.
-		Vector3 aimPosZ = this.transform.position;
-		var posZ = aimPosZ.z + 7;
-		aimPosZ = aim3.position;
-		var newZ = posZ;
-		aimPosZ.z = newZ;
+		Vector3 aimPosZ = aim3.position;
+		aimPosZ.z = this.transform.position.z + 7;
 		aim3.position = aimPosZ;
 		
 		line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
@@ -108,7 +99,7 @@ public class Control4 : MonoBehaviour
 		InvokeRepeating("HideTextLives", 0, 0.1f);
 		colWithWallSnd = (AudioSource)this.transform.Find("CollideWithWallSnd").GetComponent(typeof(AudioSource));
 		nearPlane = (Transform)GameObject.Find("NearPlane").GetComponent(typeof(Transform));
-		lt = (Light)this.light;
+		lt = this.light;
 		newLtInt = lt.intensity;
 		startLtInt = lt.intensity;
 		nearPlaneDecLt = (Transform)GameObject.Find("NearPlaneDecLt").GetComponent(typeof(Transform));
@@ -140,10 +131,8 @@ public class Control4 : MonoBehaviour
 				// the ray's own direction. The result is flattened so the line stays on the table
 				// plane.
 				ray.direction = Vector3.Reflect(this.hit.point - startPos, this.hit.normal).normalized;
-				var zeroY = 0;
 				Vector3 flatDir = ray.direction;
-				var newY = zeroY;
-				flatDir.y = newY;
+				flatDir.y = 0;
 				ray.direction = flatDir;
 				// If this segment would pass lineLen, the line ends part way along it.
 				if (currentLineLen + Vector3.Distance(this.hit.point, startPos) > lineLen)
@@ -279,10 +268,8 @@ public class Control4 : MonoBehaviour
 				charging = true;
 				spr1.enabled = true;
 				spr2.enabled = true;
-				var zeroX = 0;
 				Vector2 offset = spr1.sharedMaterial.mainTextureOffset;
-				var newX = zeroX;
-				offset.x = newX;
+				offset.x = 0;
 				spr1.sharedMaterial.mainTextureOffset = offset;
 				// Power rises by 0.1 every 0.015 s. It passes 30 after about 300 ticks, roughly
 				// 4.5 s, and the shot then fires without a key release.
@@ -335,10 +322,8 @@ public class Control4 : MonoBehaviour
 	{
 		shootPower += 0.1f;
 		// Advances the power bar texture by a fixed step on each power tick.
-		float offsetX = spr1.sharedMaterial.mainTextureOffset.x + 0.00156f;
 		Vector2 offset = spr1.sharedMaterial.mainTextureOffset;
-		var newX = offsetX;
-		offset.x = newX;
+		offset.x = spr1.sharedMaterial.mainTextureOffset.x + 0.00156f;
 		spr1.sharedMaterial.mainTextureOffset = offset;
 	}
 	
@@ -357,10 +342,8 @@ public class Control4 : MonoBehaviour
 	{
 		lt2.color = new Color(1, 0, 0, ta2);
 		ta2 -= 0.01f;
-		float textX = lt2.transform.position.x + Time.deltaTime * 2;
 		Vector3 textPos = lt2.transform.position;
-		var newX = textX;
-		textPos.x = newX;
+		textPos.x = lt2.transform.position.x + Time.deltaTime * 2;
 		lt2.transform.position = textPos;
 		if (!(ta2 >= 0.1f))
 		{
@@ -373,10 +356,8 @@ public class Control4 : MonoBehaviour
 	{
 		lt2.color = new Color(0, 1, 0, ta2);
 		ta2 -= 0.01f;
-		float textX = lt2.transform.position.x - Time.deltaTime * 2;
 		Vector3 textPos = lt2.transform.position;
-		var newX = textX;
-		textPos.x = newX;
+		textPos.x = lt2.transform.position.x - Time.deltaTime * 2;
 		lt2.transform.position = textPos;
 		if (!(ta2 >= 0.1f))
 		{

@@ -110,7 +110,7 @@ public class Control6 : MonoBehaviour
         // likewise fades out toward hideQuadNewA.
         lt.intensity = 0;
         hideQuad = (Renderer)GameObject.Find("HideQuad").GetComponent(typeof(Renderer));
-        hideQuad.sharedMaterial.color = new Color(0, 0, 0, 1);
+        hideQuad.sharedMaterial.color = new Color(0, 0, 0, hideQuadStartA);
         mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
         camStartPos = cam.transform.position;
         Screen.showCursor = false;
@@ -507,7 +507,4 @@ public class Control6 : MonoBehaviour
     }
 
     public virtual void NewLev()=> Application.LoadLevel(Application.loadedLevel + 1);
-    public virtual void Main()
-	{
-	}
 }

@@ -142,34 +142,34 @@ public class Control7 : MonoBehaviour
 			this.balls[i] = this.ballsGO[i].rigidbody;
 		}
 		this.aim3 = (Transform)GameObject.Find("Aim").GetComponent(typeof(Transform));
-		Vector3 position = this.aim3.position;
-		position.x = this.transform.position.x;
-		this.aim3.position = position;
-		Vector3 position2 = this.aim3.position;
-		position2.y = this.transform.position.y;
-		this.aim3.position = position2;
-		Vector3 position3 = this.aim3.position;
-		position3.z = this.transform.position.z + 7;
-		this.aim3.position = position3;
+		Vector3 aimPosX = this.aim3.position;
+		aimPosX.x = this.transform.position.x;
+		this.aim3.position = aimPosX;
+		Vector3 aimPosY = this.aim3.position;
+		aimPosY.y = this.transform.position.y;
+		this.aim3.position = aimPosY;
+		Vector3 aimPosZ = this.aim3.position;
+		aimPosZ.z = this.transform.position.z + 7;
+		this.aim3.position = aimPosZ;
 		this.line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
 		this.lineCol1 = new Color(0f, 0f, 255f, 255f);
 		this.lineCol2 = new Color(0f, 0f, 255f, 0f);
 		this.lineCol3 = new Color(0f, 0f, 0f, 0f);
 		this.spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
 		this.spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
-		Vector3 position4 = this.spr1.gameObject.transform.position;
-		position4.z = this.cam.transform.position.z - 3;
-		this.spr1.gameObject.transform.position = position4;
-		Vector3 position5 = this.spr1.gameObject.transform.position;
-		position5.y = this.cam.transform.position.y - 25;
-		this.spr1.gameObject.transform.position = position5;
-		Vector3 position6 = this.spr1.gameObject.transform.position;
-		position6.x = this.cam.transform.position.x + 5;
-		this.spr1.gameObject.transform.position = position6;
+		Vector3 spr1PosZ = this.spr1.gameObject.transform.position;
+		spr1PosZ.z = this.cam.transform.position.z - 3;
+		this.spr1.gameObject.transform.position = spr1PosZ;
+		Vector3 spr1PosY = this.spr1.gameObject.transform.position;
+		spr1PosY.y = this.cam.transform.position.y - 25;
+		this.spr1.gameObject.transform.position = spr1PosY;
+		Vector3 spr1PosX = this.spr1.gameObject.transform.position;
+		spr1PosX.x = this.cam.transform.position.x + 5;
+		this.spr1.gameObject.transform.position = spr1PosX;
 		this.spr2.gameObject.transform.position = this.spr1.gameObject.transform.position;
-		Vector3 position7 = this.spr2.gameObject.transform.position;
-		position7.y = this.spr2.gameObject.transform.position.y - 0.01f;
-		this.spr2.gameObject.transform.position = position7;
+		Vector3 spr2Pos = this.spr2.gameObject.transform.position;
+		spr2Pos.y = this.spr2.gameObject.transform.position.y - 0.01f;
+		this.spr2.gameObject.transform.position = spr2Pos;
 		this.respawn = this.transform.position;
 		Application.targetFrameRate = 60;
 		this.lt1 = (TextMesh)GameObject.Find("livesText1").GetComponent(typeof(TextMesh));
@@ -192,7 +192,7 @@ public class Control7 : MonoBehaviour
 		// The light starts at zero and fades up to startLtInt through the Lerp in Update.
 		this.lt.intensity = 0;
 		this.hideQuad = (Renderer)GameObject.Find("HideQuad").GetComponent(typeof(Renderer));
-		this.hideQuad.sharedMaterial.color = new Color(0f, 0f, 0f, 1f);
+		this.hideQuad.sharedMaterial.color = new Color(0f, 0f, 0f, this.hideQuadStartA);
 		this.mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
 		this.camStartPos = this.cam.transform.position;
 		Screen.showCursor = false;
@@ -218,7 +218,7 @@ public class Control7 : MonoBehaviour
 		this.startPos = this.transform.position;
 		this.dir.y = 0;
 		this.ray.direction = this.dir;
-		Ray ray = default(Ray);
+		Ray lastRay = default(Ray);
 		while (true)
 		{
 			if (Physics.Raycast(this.ray, out this.hit, 100))
@@ -247,12 +247,12 @@ public class Control7 : MonoBehaviour
 					// reflected segment where the running length reaches lineLen. Example:
 					// segments of 12 and 15 with lineLen 20 put the end 15 - (27 - 20) = 8 units
 					// past the first hit.
-					this.line.SetPosition(this.lineVertCnt, ray.GetPoint(Vector3.Distance(this.hit.point, this.startPos) - (this.currentLineLen - this.lineLen)));
+					this.line.SetPosition(this.lineVertCnt, lastRay.GetPoint(Vector3.Distance(this.hit.point, this.startPos) - (this.currentLineLen - this.lineLen)));
 					this.lineVertCnt++;
 					break;
 				}
 				this.currentLineLen += Vector3.Distance(this.hit.point, this.startPos);
-				ray = this.ray;
+				lastRay = this.ray;
 				this.line.SetPosition(this.lineVertCnt, this.hit.point);
 				this.lineVertCnt++;
 				this.startPos = this.hit.point;
@@ -418,9 +418,8 @@ public class Control7 : MonoBehaviour
 					this.charging = true;
 					this.spr1.enabled = true;
 					this.spr2.enabled = true;
-					float value = 0.03f;
 					Vector3 localScale = this.spr1.gameObject.transform.localScale;
-					localScale.y = value;
+					localScale.y = 0.03f;
 					this.spr1.gameObject.transform.localScale = localScale;
 					this.InvokeRepeating("ShootPowerIncrease", 0.015f, 0.015f);
 				}
@@ -520,9 +519,8 @@ public class Control7 : MonoBehaviour
 	public virtual void ShootPowerIncrease()
 	{
 		this.shootPower += 0.1f;
-		float value = this.spr1.gameObject.transform.localScale.y + 0.00316f;
 		Vector3 localScale = this.spr1.gameObject.transform.localScale;
-		localScale.y = value;
+		localScale.y = this.spr1.gameObject.transform.localScale.y + 0.00316f;
 		this.spr1.gameObject.transform.localScale = localScale;
 	}
 
@@ -548,9 +546,8 @@ public class Control7 : MonoBehaviour
 		this.ta2 -= 0.01f;
 		// Time.deltaTime inside an invoked method gives the current frame's delta, so the drift
 		// speed depends on frame time rather than the 0.1 s repeat.
-		float value = this.lt2.gameObject.transform.position.x + Time.deltaTime * 2;
 		Vector3 position = this.lt2.gameObject.transform.position;
-		position.x = value;
+		position.x = this.lt2.gameObject.transform.position.x + Time.deltaTime * 2;
 		this.lt2.gameObject.transform.position = position;
 		if (!(this.ta2 >= 0.1f))
 		{
@@ -564,9 +561,8 @@ public class Control7 : MonoBehaviour
 	{
 		this.lt2.color = new Color(0f, 1f, 0f, this.ta2);
 		this.ta2 -= 0.01f;
-		float value = this.lt2.gameObject.transform.position.x - Time.deltaTime * 2;
 		Vector3 position = this.lt2.gameObject.transform.position;
-		position.x = value;
+		position.x = this.lt2.gameObject.transform.position.x - Time.deltaTime * 2;
 		this.lt2.gameObject.transform.position = position;
 		if (!(this.ta2 >= 0.1f))
 		{
@@ -625,11 +621,11 @@ public class Control7 : MonoBehaviour
 	{
 		if (col.transform.tag == "plita")
 		{
-			RaycastHit raycastHit = default(RaycastHit);
+			RaycastHit hit = default(RaycastHit);
 			// A plita tile crumbles only when the ball has left it and a downward ray within 1
 			// unit finds a different object. Unfreezing and untagging it means it cannot crumble
 			// again or count as a respawn tile.
-			if (Physics.Raycast(this.transform.position, -Vector3.up, out raycastHit, 1) && col.transform.name != raycastHit.transform.name)
+			if (Physics.Raycast(this.transform.position, -Vector3.up, out hit, 1) && col.transform.name != hit.transform.name)
 			{
 				col.rigidbody.constraints = RigidbodyConstraints.None;
 				col.transform.tag = "Untagged";

@@ -74,20 +74,17 @@ public class Control8 : MonoBehaviour
 		// Ball count is fixed at start; balls added later are not counted toward ballsTotal or the
 		// stop check.
 		ballsGO = GameObject.FindGameObjectsWithTag("ball");
-		ballsTotal = ((Array)ballsGO).Length;
+		ballsTotal = ballsGO.Length;
 		balls = new Rigidbody[ballsTotal];
 		for (int i = 0; i < ballsTotal; i += 1)
 		{
 			balls[i] = ballsGO[i].rigidbody;
 		}
 		aim3 = (Transform)GameObject.Find("Aim").GetComponent(typeof(Transform));
-		Transform transform1 = aim3;
 		// The three steps put the aim marker level with this ball, 7 units ahead on z.
-		transform1.position = new Vector3(this.transform.position.x, aim3.position.y, aim3.position.z);
-		Transform transform2 = aim3;
-		transform2.position = new Vector3(aim3.position.x, this.transform.position.y, aim3.position.z);
-		Transform transform3 = aim3;
-		transform3.position = new Vector3(aim3.position.x, aim3.position.y, this.transform.position.z + 7);
+		aim3.position = new Vector3(this.transform.position.x, aim3.position.y, aim3.position.z);
+		aim3.position = new Vector3(aim3.position.x, this.transform.position.y, aim3.position.z);
+		aim3.position = new Vector3(aim3.position.x, aim3.position.y, this.transform.position.z + 7);
 		line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
 		// Color takes 0..1 channels, so 255 saturates to 1; lineCol2 is lineCol1 fully transparent,
 		// as is lineCol3.
@@ -96,22 +93,16 @@ public class Control8 : MonoBehaviour
 		lineCol3 = new Color(0, 0, 0, 0);
 		spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
 		spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
-		Transform transform4 = spr1.transform;
-		transform4.position = new Vector3(transform4.position.x, transform4.position.y, cam.transform.position.z - 3f);
-		Transform transform5 = spr1.transform;
-		transform5.position = new Vector3(transform5.position.x, cam.transform.position.y - 25f, transform5.position.z);
-		Transform transform6 = spr1.transform;
-		transform6.position = new Vector3(cam.transform.position.x + 5f, transform6.position.y, transform6.position.z);
+		spr1.transform.position = new Vector3(spr1.transform.position.x, spr1.transform.position.y, cam.transform.position.z - 3f);
+		spr1.transform.position = new Vector3(spr1.transform.position.x, cam.transform.position.y - 25f, spr1.transform.position.z);
+		spr1.transform.position = new Vector3(cam.transform.position.x + 5f, spr1.transform.position.y, spr1.transform.position.z);
 		spr2.transform.position = spr1.transform.position;
-		Transform transform7 = spr2.transform;
 		// spr2 sits 0.01 below spr1 so the two power sprites do not fight for depth.
-		transform7.position = new Vector3(transform7.position.x, spr2.transform.position.y - 0.01f, transform7.position.z);
+		spr2.transform.position = new Vector3(spr2.transform.position.x, spr2.transform.position.y - 0.01f, spr2.transform.position.z);
 		if (Application.loadedLevel == 15)
 		{
-			Transform transform8 = spr1.transform;
-			transform8.position = new Vector3(spr1.transform.position.x - 2f, transform8.position.y, transform8.position.z);
-			Transform transform9 = spr2.transform;
-			transform9.position = new Vector3(spr2.transform.position.x - 2f, transform9.position.y, transform9.position.z);
+			spr1.transform.position = new Vector3(spr1.transform.position.x - 2f, spr1.transform.position.y, spr1.transform.position.z);
+			spr2.transform.position = new Vector3(spr2.transform.position.x - 2f, spr2.transform.position.y, spr2.transform.position.z);
 		}
 		respawn = this.transform.position;
 		Application.targetFrameRate = 60;
@@ -124,7 +115,7 @@ public class Control8 : MonoBehaviour
 		lt1.text = lives.ToString();
 		lt1.transform.position = new Vector3(this.transform.position.x - 1.407906f, this.transform.position.y, this.transform.position.z + 0.4288788f);
 		InvokeRepeating("HideTextLives", 0, 0.1f);
-		colWithWallSnd = (AudioSource)((Component)transform.Find("CollideWithWallSnd")).GetComponent(typeof(AudioSource));
+		colWithWallSnd = (AudioSource)transform.Find("CollideWithWallSnd").GetComponent(typeof(AudioSource));
 		nearPlane = (Transform)GameObject.Find("NearPlane").GetComponent(typeof(Transform));
 		lt = light;
 		newLtInt = lt.intensity;
@@ -135,7 +126,7 @@ public class Control8 : MonoBehaviour
 		hideQuad = (Renderer)GameObject.Find("HideQuad").GetComponent(typeof(Renderer));
 		// sharedMaterial changes the material asset used by every renderer sharing it, not just
 		// this quad.
-		hideQuad.sharedMaterial.color = new Color(0, 0, 0, 1);
+		hideQuad.sharedMaterial.color = new Color(0, 0, 0, hideQuadStartA);
 		mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
 		camStartPos = cam.transform.position;
 		Screen.showCursor = false;
@@ -162,7 +153,7 @@ public class Control8 : MonoBehaviour
 		startPos = this.transform.position;
 		dir.y = 0;
 		ray.direction = dir;
-		Ray ray1 = new Ray();
+		Ray lastRay = new Ray();
 		while (true)
 		{
 			if (Physics.Raycast(ray, out hit, 100))
@@ -192,14 +183,14 @@ public class Control8 : MonoBehaviour
 						// Cuts the previous ray at the remaining length. Example: lineLen 20, 14
 						// used, next segment 10 long gives 24 total, so the point lies
 						// 10-(24-20)=6 along it.
-						line.SetPosition(lineVertCnt, ray1.GetPoint(Vector3.Distance(hit.point, startPos) - (currentLineLen - lineLen)));
+						line.SetPosition(lineVertCnt, lastRay.GetPoint(Vector3.Distance(hit.point, startPos) - (currentLineLen - lineLen)));
 						++lineVertCnt;
 						break;
 					}
 				}
 				currentLineLen += Vector3.Distance(hit.point, startPos);
 				// Kept so an overrun on the next segment can cut along this one.
-				ray1 = ray;
+				lastRay = ray;
 				line.SetPosition(lineVertCnt, hit.point);
 				++lineVertCnt;
 				startPos = hit.point;
@@ -340,10 +331,7 @@ public class Control8 : MonoBehaviour
 					charging = true;
 					spr1.enabled = true;
 					spr2.enabled = true;
-					float num1 = 0.03f;
-					Vector3 vector3_1 = spr1.transform.localScale;
-					Vector3 vector3_2 = new Vector3(vector3_1.x, num1, vector3_1.z);
-					spr1.transform.localScale = vector3_2;
+					spr1.transform.localScale = new Vector3(spr1.transform.localScale.x, 0.03f, spr1.transform.localScale.z);
 					InvokeRepeating("ShootPowerIncrease", 0.015f, 0.015f);
 				}
 			}
@@ -414,10 +402,7 @@ public class Control8 : MonoBehaviour
 	public virtual void ShootPowerIncrease()
 	{
 		shootPower += 0.1f;
-		float num1 = spr1.transform.localScale.y + 0.00316f;
-		Vector3 vector3_1 = spr1.transform.localScale;
-		Vector3 vector3_2 = new Vector3(vector3_1.x, num1, vector3_1.z);
-		spr1.transform.localScale = vector3_2;
+		spr1.transform.localScale = new Vector3(spr1.transform.localScale.x, spr1.transform.localScale.y + 0.00316f, spr1.transform.localScale.z);
 	}
 
 	/// <summary>
@@ -439,8 +424,7 @@ public class Control8 : MonoBehaviour
 	{
 		lt2.color = new Color(1, 0, 0, ta2);
 		ta2 -= 0.01f;
-		Transform transform1 = lt2.transform;
-		transform1.position = new Vector3(transform1.position.x + (Time.deltaTime * 2), transform1.position.y, transform1.position.z);
+		lt2.transform.position = new Vector3(lt2.transform.position.x + (Time.deltaTime * 2), lt2.transform.position.y, lt2.transform.position.z);
 		if (!(ta2 >= 0.1f))
 		{
 			lt2.color = new Color(1, 0, 0, 0);
@@ -453,8 +437,7 @@ public class Control8 : MonoBehaviour
 	{
 		lt2.color = new Color(0, 1, 0, ta2);
 		ta2 -= 0.01f;
-		Transform transform2 = lt2.transform;
-		transform2.position = new Vector3(transform2.position.x - (Time.deltaTime * 2), transform2.position.y, transform2.position.z);
+		lt2.transform.position = new Vector3(lt2.transform.position.x - (Time.deltaTime * 2), lt2.transform.position.y, lt2.transform.position.z);
 		if (!(ta2 >= 0.1f))
 		{
 			lt2.color = new Color(0, 1, 0, 0);
@@ -474,12 +457,12 @@ public class Control8 : MonoBehaviour
 	/// </summary>
 	public virtual bool AllBallsVelocityIsZero()
 	{
-		int num = 0;
-		while (num < ballsTotal)
+		int i = 0;
+		while (i < ballsTotal)
 		{
-			if (!(balls[num].velocity.magnitude <= 0.1f) && !balls[num].isKinematic)
+			if (!(balls[i].velocity.magnitude <= 0.1f) && !balls[i].isKinematic)
 				return false;
-			++num;
+			++i;
 		}
 		return true;
 	}
@@ -495,7 +478,7 @@ public class Control8 : MonoBehaviour
 			lives -= 2;
 			// The mine knocks the ball in a random flat direction, each axis an integer in [-10,
 			// 9].
-			rigidbody.velocity = new Vector3((float)UnityEngine.Random.Range(-10, 10), 0, (float)UnityEngine.Random.Range(-10, 10));
+			rigidbody.velocity = new Vector3(UnityEngine.Random.Range(-10, 10), 0, UnityEngine.Random.Range(-10, 10));
 		}
 		if (col.transform.tag == "stolStenka" || col.transform.tag == "StopRay")
 		{
@@ -513,8 +496,8 @@ public class Control8 : MonoBehaviour
 	{
 		if (col.transform.tag == "plita")
 		{
-			RaycastHit hit1 = new RaycastHit();
-			if (Physics.Raycast(transform.position, -Vector3.up, out hit1, 1) && col.transform.name != hit1.transform.name)
+			RaycastHit hit = new RaycastHit();
+			if (Physics.Raycast(transform.position, -Vector3.up, out hit, 1) && col.transform.name != hit.transform.name)
 			{
 				col.rigidbody.constraints = RigidbodyConstraints.None;
 				col.transform.tag = "Untagged";

@@ -102,7 +102,6 @@ public class Control9 : MonoBehaviour
     public virtual void Start()
     {
         cam = Camera.main;
-        Vector3 vec;
         camYPos = cam.transform.position.y;
         ballsGO = GameObject.FindGameObjectsWithTag("ball");
         ballsTotal = ballsGO.Length;
@@ -116,61 +115,49 @@ public class Control9 : MonoBehaviour
             }
         }
         aim3 = (Transform)GameObject.Find("Aim").GetComponent(typeof(Transform));
-        float value = transform.position.x;
-        vec = aim3.position;
-        vec.x = value;
+        Vector3 vec = aim3.position;
+        vec.x = transform.position.x;
         aim3.position = vec;
-        float y = transform.position.y;
         vec = aim3.position;
-        value = y;
-        vec.y = value;
+        vec.y = transform.position.y;
         aim3.position = vec;
-        float z = transform.position.z + 7;
         vec = aim3.position;
-        value = z;
-        vec.z = value;
+        vec.z = transform.position.z + 7;
         aim3.position = vec;
         line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
         lineCol1 = new Color(0, 0, 255, 255);
         lineCol2 = new Color(0, 0, 255, 0);
-        lineCol3 = new Color((float)0.0 / 255, (float)0.0 / 255, (float)0.0 / 255, (float)0.0 / 255);
+        lineCol3 = new Color(0f / 255, 0f / 255, 0f / 255, 0f / 255);
         spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
         spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
-        value = cam.transform.position.z - 3;
         vec = spr1.transform.position;
-        vec.z = value;
+        vec.z = cam.transform.position.z - 3;
         spr1.transform.position = vec;
-        value = cam.transform.position.y - 25;
         vec = spr1.transform.position;
-        vec.y = value;
+        vec.y = cam.transform.position.y - 25;
         spr1.transform.position = vec;
-        value = cam.transform.position.x + 5;
         vec = spr1.transform.position;
-        vec.x = value;
+        vec.x = cam.transform.position.x + 5;
         spr1.transform.position = vec;
         spr2.transform.position = spr1.transform.position;
-        value = spr2.transform.position.y - 0.01f;
         vec = spr2.transform.position;
-        vec.y = value;
+        vec.y = spr2.transform.position.y - 0.01f;
         spr2.transform.position = vec;
         // In levels 15 and 20 the power bar sits 2 units further left.
         if (Application.loadedLevel == 15 || Application.loadedLevel == 20)
         {
-            value = spr1.transform.position.x - 2;
             vec = spr1.transform.position;
-            vec.x = value;
+            vec.x = spr1.transform.position.x - 2;
             spr1.transform.position = vec;
-            value = spr2.transform.position.x - 2;
             vec = spr2.transform.position;
-            vec.x = value;
+            vec.x = spr2.transform.position.x - 2;
             spr2.transform.position = vec;
         }
         respawn = transform.position;
         if (camup)
         {
-            value = cam.transform.position.y + 8;
             vec = cam.transform.position;
-            vec.y = value;
+            vec.y = cam.transform.position.y + 8;
             cam.transform.position = vec;
         }
         Application.targetFrameRate = 60;
@@ -192,7 +179,7 @@ public class Control9 : MonoBehaviour
         nearPlaneDecLt = (Transform)GameObject.Find("NearPlaneDecLt").GetComponent(typeof(Transform));
         lt.intensity = 0f;
         hideQuad = (Renderer)GameObject.Find("HideQuad").GetComponent(typeof(Renderer));
-        hideQuad.sharedMaterial.color = new Color(0, 0, 0, 1);
+        hideQuad.sharedMaterial.color = new Color(0, 0, 0, hideQuadStartA);
         mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
         camStartPos = cam.transform.position;
         Screen.showCursor = false;
@@ -235,10 +222,8 @@ public class Control9 : MonoBehaviour
                 // further down.
                 ray.direction = Vector3.Reflect(hit.point - startPos, hit.normal).normalized;
                 {
-                    int zero = 0;
-                    Vector3 vec;
-                    vec = ray.direction;
-                    vec.y = zero;
+                    Vector3 vec = ray.direction;
+                    vec.y = 0;
                     ray.direction = vec;
                 }
                 // Overshoot case: the segment to this hit would pass lineLen, so the line ends
@@ -327,14 +312,12 @@ public class Control9 : MonoBehaviour
         }
         if (!pause)
         {
-            float value;
             // F5 and F6 lower or raise the camera by 8 and save the choice in CAMUP. camStartPos
             // is updated so unpausing returns to the new height.
             if (Input.GetKeyDown(KeyCode.F5) && camup)
             {
-                value = cam.transform.position.y - 8;
                 vec = cam.transform.position;
-                vec.y = value;
+                vec.y = cam.transform.position.y - 8;
                 cam.transform.position = vec;
                 camStartPos = cam.transform.position;
                 camup = false;
@@ -343,9 +326,8 @@ public class Control9 : MonoBehaviour
             }
             if (Input.GetKeyDown(KeyCode.F6) && !camup)
             {
-                value = cam.transform.position.y + 8;
                 vec = cam.transform.position;
-                vec.y = value;
+                vec.y = cam.transform.position.y + 8;
                 cam.transform.position = vec;
                 camStartPos = cam.transform.position;
                 camup = true;
@@ -444,9 +426,8 @@ public class Control9 : MonoBehaviour
                     charging = true;
                     spr1.enabled = true;
                     spr2.enabled = true;
-                    value = 0.03f;
                     vec = spr1.transform.localScale;
-                    vec.y = value;
+                    vec.y = 0.03f;
                     spr1.transform.localScale = vec;
                     InvokeRepeating("ShootPowerIncrease", 0.015f, 0.015f);
                 }
@@ -521,9 +502,8 @@ public class Control9 : MonoBehaviour
     public virtual void ShootPowerIncrease()
     {
         shootPower += 0.1f;
-        float value = spr1.transform.localScale.y + 0.00316f;
         Vector3 vec = spr1.transform.localScale;
-        vec.y = value;
+        vec.y = spr1.transform.localScale.y + 0.00316f;
         spr1.transform.localScale = vec;
     }
 
@@ -548,15 +528,14 @@ public class Control9 : MonoBehaviour
     /// </summary>
     public virtual void HideTextLivesChangeMinus()
     {
-        lt2.color = new Color(1, (float)0.0 / 255, (float)0.0 / 255, ta2);
+        lt2.color = new Color(1, 0f / 255, 0f / 255, ta2);
         ta2 -= 0.01f;
-        float value = lt2.transform.position.x + Time.deltaTime * 2;
         Vector3 vec = lt2.transform.position;
-        vec.x = value;
+        vec.x = lt2.transform.position.x + Time.deltaTime * 2;
         lt2.transform.position = vec;
         if (!(ta2 >= 0.1f))
         {
-            lt2.color = new Color(1, (float)0.0 / 255, (float)0.0 / 255, (float)0.0 / 255);
+            lt2.color = new Color(1, 0f / 255, 0f / 255, 0f / 255);
             lt2.renderer.enabled = false;
             CancelInvoke("HideTextLivesChangeMinus");
         }
@@ -567,15 +546,14 @@ public class Control9 : MonoBehaviour
     /// </summary>
     public virtual void HideTextLivesChangePlus()
     {
-        lt2.color = new Color((float)0.0 / 255, 1, (float)0.0 / 255, ta2);
+        lt2.color = new Color(0f / 255, 1, 0f / 255, ta2);
         ta2 -= 0.01f;
-        float value = lt2.transform.position.x - Time.deltaTime * 2;
         Vector3 vec = lt2.transform.position;
-        vec.x = value;
+        vec.x = lt2.transform.position.x - Time.deltaTime * 2;
         lt2.transform.position = vec;
         if (!(ta2 >= 0.1f))
         {
-            lt2.color = new Color((float)0.0 / 255, 1, (float)0.0 / 255, (float)0.0 / 255);
+            lt2.color = new Color(0f / 255, 1, 0f / 255, 0f / 255);
             lt2.renderer.enabled = false;
             CancelInvoke("HideTextLivesChangePlus");
         }
@@ -679,9 +657,5 @@ public class Control9 : MonoBehaviour
     public virtual void NewLev()
     {
         Application.LoadLevel(Application.loadedLevel + 1);
-    }
-
-    public virtual void Main()
-    {
     }
 }

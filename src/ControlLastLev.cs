@@ -134,7 +134,7 @@ public class ControlLastLev : MonoBehaviour {
 		hideQuad = (Renderer)GameObject.Find ("HideQuad").GetComponent (typeof(Renderer));
 		// Scene starts fully black; Update fades hideQuad toward hideQuadNewA, which is 0 until a
 		// quit or restart sets it to 1.
-		hideQuad.sharedMaterial.color = new Color (0, 0, 0, 1);
+		hideQuad.sharedMaterial.color = new Color (0, 0, 0, hideQuadStartA);
 		// MINESND
 		mineSnd = (AudioSource)GameObject.Find ("MineSnd").GetComponent (typeof(AudioSource));
 		camStartPos = cam.transform.position;
@@ -250,9 +250,8 @@ public class ControlLastLev : MonoBehaviour {
 					aim1 = aim3.position;
 					spr1.enabled = true;
 					spr2.enabled = true;
-					float startScaleY = 0.03f;
 					Vector3 scale = spr1.transform.localScale;
-					scale.y = startScaleY;
+					scale.y = 0.03f;
 					spr1.transform.localScale = scale;
 					// Adds 0.1 power every 0.015 s, about 6.7 per second, so the 30 cap is reached
 					// in about 4.5 s.
@@ -305,9 +304,8 @@ public class ControlLastLev : MonoBehaviour {
 	/// </summary>
 	public virtual void ShootPowerIncrease () {
 		shootPower += 0.1f;
-		float newScaleY = spr1.transform.localScale.y + 0.00316f;
 		Vector3 scale = spr1.transform.localScale;
-		scale.y = newScaleY;
+		scale.y = spr1.transform.localScale.y + 0.00316f;
 		spr1.transform.localScale = scale;
 	}
 
@@ -320,7 +318,7 @@ public class ControlLastLev : MonoBehaviour {
 		if (ta >= 0.1f)
 			return;
 		lt1.color = new Color (0, 0.54f, 1, 0);
-		((Renderer)lt1.renderer).enabled = false;
+		lt1.renderer.enabled = false;
 		CancelInvoke ("HideTextLives");
 	}
 
@@ -328,28 +326,26 @@ public class ControlLastLev : MonoBehaviour {
 		lt2.color = new Color (1, 0, 0, ta2);
 		ta2 -= 0.01f;
 		// The red minus text drifts right as it fades; the plus variant drifts left.
-		float newX = lt2.transform.position.x + Time.deltaTime * 2;
 		Vector3 pos = lt2.transform.position;
-		pos.x = newX;
+		pos.x = lt2.transform.position.x + Time.deltaTime * 2;
 		lt2.transform.position = pos;
 		if (ta2 >= 0.1f)
 			return;
 		lt2.color = new Color (1, 0, 0, 0);
-		((Renderer)lt2.renderer).enabled = false;
+		lt2.renderer.enabled = false;
 		CancelInvoke ("HideTextLivesChangeMinus");
 	}
 
 	public virtual void HideTextLivesChangePlus () {
 		lt2.color = new Color (0, 1, 0, ta2);
 		ta2 -= 0.01f;
-		float newX = lt2.transform.position.x - Time.deltaTime * 2;
 		Vector3 pos = lt2.transform.position;
-		pos.x = newX;
+		pos.x = lt2.transform.position.x - Time.deltaTime * 2;
 		lt2.transform.position = pos;
 		if (ta2 >= 0.1f)
 			return;
 		lt2.color = new Color (0, 1, 0, 0);
-		((Renderer)lt2.renderer).enabled = false;
+		lt2.renderer.enabled = false;
 		CancelInvoke ("HideTextLivesChangePlus");
 	}
 

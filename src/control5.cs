@@ -141,9 +141,9 @@ public class Control5 : MonoBehaviour
         position.z = transform.position.z + 7;
         aim3.position = position;
         line = (LineRenderer)GameObject.Find("line").GetComponent(typeof(LineRenderer));
-        lineCol1 = new Color((byte)0, (byte)0, (byte)255, (byte)255);
-        lineCol2 = new Color((byte)0, (byte)0, (byte)255, (byte)0);
-        lineCol3 = new Color((byte)0, (byte)0, (byte)0, (byte)0);
+        lineCol1 = new Color(0, 0, 255, 255);
+        lineCol2 = new Color(0, 0, 255, 0);
+        lineCol3 = new Color(0, 0, 0, 0);
         spr1 = (Renderer)GameObject.Find("Plane_000").GetComponent(typeof(Renderer));
         spr2 = (Renderer)GameObject.Find("Plane_001").GetComponent(typeof(Renderer));
         position = spr1.transform.position;
@@ -171,8 +171,8 @@ public class Control5 : MonoBehaviour
         Application.targetFrameRate = 60;
         lt1 = (TextMesh)GameObject.Find("livesText1").GetComponent(typeof(TextMesh));
         lt2 = (TextMesh)GameObject.Find("livesText2").GetComponent(typeof(TextMesh));
-        lt1.color = new Color((byte)0, (byte)255, (byte)255, (byte)0);
-        lt2.color = new Color((byte)0, (byte)255, (byte)255, (byte)0);
+        lt1.color = new Color(0, 255, 255, 0);
+        lt2.color = new Color(0, 255, 255, 0);
         livesLate = lives;
         ta = 1;
         lt1.text = lives.ToString();
@@ -189,7 +189,7 @@ public class Control5 : MonoBehaviour
         // The light starts dark and is eased toward startLtInt in Update.
         lt.intensity = 0;
         hideQuad = (Renderer)GameObject.Find("HideQuad").GetComponent(typeof(Renderer));
-        hideQuad.sharedMaterial.color = new Color((byte)0, (byte)0, (byte)0, (byte)1);
+        hideQuad.sharedMaterial.color = new Color(0, 0, 0, hideQuadStartA);
         mineSnd = (AudioSource)GameObject.Find("MineSnd").GetComponent(typeof(AudioSource));
     }
 
@@ -453,7 +453,7 @@ public class Control5 : MonoBehaviour
             }
             // Eases the cover quad toward hideQuadNewA, which is set to 1 before any reload or
             // quit, so the screen darkens during the two-second delay.
-            hideQuad.sharedMaterial.color = Color.Lerp(hideQuad.sharedMaterial.color, new Color((byte)0, (byte)0, (byte)0, hideQuadNewA), Time.deltaTime);
+            hideQuad.sharedMaterial.color = Color.Lerp(hideQuad.sharedMaterial.color, new Color(0, 0, 0, hideQuadNewA), Time.deltaTime);
             // Holding R for one second starts a restart; releasing it earlier cancels it.
             if (Input.GetKeyDown("r"))
             {
@@ -508,14 +508,14 @@ public class Control5 : MonoBehaviour
     /// </summary>
     public virtual void HideTextLivesChangeMinus()
     {
-        lt2.color = new Color((byte)1, (byte)0, (byte)0, ta2);
+        lt2.color = new Color(1, 0, 0, ta2);
         ta2 -= 0.01F;
         Vector3 position = lt2.transform.position;
         position.x = lt2.transform.position.x + (Time.deltaTime * 2);
         lt2.transform.position = position;
         if (!(ta2 >= 0.1F))
         {
-            lt2.color = new Color((byte)1, (byte)0, (byte)0, (byte)0);
+            lt2.color = new Color(1, 0, 0, 0);
             lt2.renderer.enabled = false;
             CancelInvoke("HideTextLivesChangeMinus");
         }
@@ -523,14 +523,14 @@ public class Control5 : MonoBehaviour
 
     public virtual void HideTextLivesChangePlus()
     {
-        lt2.color = new Color((byte)0, (byte)1, (byte)0, ta2);
+        lt2.color = new Color(0, 1, 0, ta2);
         ta2 -= 0.01F;
         Vector3 position = lt2.transform.position;
         position.x = lt2.transform.position.x - (Time.deltaTime * 2);
         lt2.transform.position = position;
         if (!(ta2 >= 0.1F))
         {
-            lt2.color = new Color((byte)0, (byte)1, (byte)0, (byte)0);
+            lt2.color = new Color(0, 1, 0, 0);
             lt2.renderer.enabled = false;
             CancelInvoke("HideTextLivesChangePlus");
         }
@@ -590,8 +590,8 @@ public class Control5 : MonoBehaviour
     {
         if (col.transform.tag == "plita")
         {
-            RaycastHit hit1 = default(RaycastHit);
-            if ((Physics.Raycast(transform.position, -Vector3.up, out hit1, 1) && col.transform.name != hit1.transform.name))
+            RaycastHit hit = default(RaycastHit);
+            if ((Physics.Raycast(transform.position, -Vector3.up, out hit, 1) && col.transform.name != hit.transform.name))
             {
                 col.rigidbody.constraints = RigidbodyConstraints.None;
                 col.transform.tag = "Untagged";
