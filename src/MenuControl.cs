@@ -179,11 +179,9 @@ public class MenuControl : MonoBehaviour
 				{
 					newCamPosY = -20f;
 					curPos = 0;
-					var a = MainMenuY2[curPos];
-					transform.position = new Vector3(transform.position.x, a, transform.position.z);
+					transform.position = new Vector3(transform.position.x, MainMenuY2[curPos], transform.position.z);
 					newCurPos = MainMenuY2[curPos];
-					var b = 5.5f;
-					transform.localScale = new Vector3(b, transform.localScale.y, transform.localScale.z);
+					transform.localScale = new Vector3(5.5f, transform.localScale.y, transform.localScale.z);
 					// Screen 2 is the level picker, placed below the main menu at camera height
 					// -20.
 					scr = 2;
@@ -193,13 +191,10 @@ public class MenuControl : MonoBehaviour
 				{
 					newCamPos = 20;
 					curPos = 0;
-					var a = MainMenuY1[curPos];
-					transform.position = new Vector3(transform.position.x, a, transform.position.z);
+					transform.position = new Vector3(transform.position.x, MainMenuY1[curPos], transform.position.z);
 					newCurPos = MainMenuY1[curPos];
-					var b = 17.68134f;
-					transform.position = new Vector3(b, transform.position.y, transform.position.z);
-					var c = 5.3f;
-					transform.localScale = new Vector3(c, transform.localScale.y, transform.localScale.z);
+					transform.position = new Vector3(17.68134f, transform.position.y, transform.position.z);
+					transform.localScale = new Vector3(5.3f, transform.localScale.y, transform.localScale.z);
 					// Screen 1 is the options page, reached by moving the camera sideways to x 20.
 					scr = 1;
 					return;
@@ -239,11 +234,9 @@ public class MenuControl : MonoBehaviour
 					{
 						newCamPosY = -20f;
 						curPos = 0;
-						var a = MainMenuY2[curPos];
-						transform.position = new Vector3(transform.position.x, a, transform.position.z);
+						transform.position = new Vector3(transform.position.x, MainMenuY2[curPos], transform.position.z);
 						newCurPos = MainMenuY2[curPos];
-						var b = 5.5f;
-						transform.localScale = new Vector3(b, transform.localScale.y, transform.localScale.z);
+						transform.localScale = new Vector3(5.5f, transform.localScale.y, transform.localScale.z);
 						scr = 2;
 						return;
 					}
@@ -251,13 +244,10 @@ public class MenuControl : MonoBehaviour
 					{
 						newCamPos = 20;
 						curPos = 0;
-						var a = MainMenuY1[curPos];
-						transform.position = new Vector3(transform.position.x, a, transform.position.z);
+						transform.position = new Vector3(transform.position.x, MainMenuY1[curPos], transform.position.z);
 						newCurPos = MainMenuY1[curPos];
-						var b = 17.68134f;
-						transform.position = new Vector3(b, transform.position.y, transform.position.z);
-						var c = 5.3f;
-						transform.localScale = new Vector3(c, transform.localScale.y, transform.localScale.z);
+						transform.position = new Vector3(17.68134f, transform.position.y, transform.position.z);
+						transform.localScale = new Vector3(5.3f, transform.localScale.y, transform.localScale.z);
 						scr = 1;
 						return;
 					}
@@ -361,13 +351,10 @@ public class MenuControl : MonoBehaviour
 				{
 					newCamPos = 0;
 					curPos = 0;
-					var a = MainMenuY[curPos];
-					transform.position = new Vector3(transform.position.x, a, transform.position.z);
+					transform.position = new Vector3(transform.position.x, MainMenuY[curPos], transform.position.z);
 					newCurPos = MainMenuY[curPos];
-					var b = 0.05951774f;
-					transform.position = new Vector3(b, transform.position.y, transform.position.z);
-					var c = 4;
-					transform.localScale = new Vector3(c, transform.localScale.y, transform.localScale.z);
+					transform.position = new Vector3(0.05951774f, transform.position.y, transform.position.z);
+					transform.localScale = new Vector3(4, transform.localScale.y, transform.localScale.z);
 					scr = 0;
 					// Applying writes quality settings first so the saved AASAV and VSSAV read
 					// back the values just set; resolution is applied last and is not stored in
@@ -389,13 +376,10 @@ public class MenuControl : MonoBehaviour
 				{
 					newCamPos = 0;
 					curPos = 0;
-					var a = MainMenuY[curPos];
-					transform.position = new Vector3(transform.position.x, a, transform.position.z);
+					transform.position = new Vector3(transform.position.x, MainMenuY[curPos], transform.position.z);
 					newCurPos = MainMenuY[curPos];
-					var b = 0.05951774f;
-					transform.position = new Vector3(b, transform.position.y, transform.position.z);
-					var c = 4;
-					transform.localScale = new Vector3(c, transform.localScale.y, transform.localScale.z);
+					transform.position = new Vector3(0.05951774f, transform.position.y, transform.position.z);
+					transform.localScale = new Vector3(4, transform.localScale.y, transform.localScale.z);
 					scr = 0;
 					// Back and Escape return without applying, but the edited volumes, slots and
 					// resolution index stay in the fields and show again on the next visit.
@@ -407,13 +391,10 @@ public class MenuControl : MonoBehaviour
 			{
 				newCamPos = 0;
 				curPos = 0;
-				var a = MainMenuY[curPos];
-				transform.position = new Vector3(transform.position.x, a, transform.position.z);
+				transform.position = new Vector3(transform.position.x, MainMenuY[curPos], transform.position.z);
 				newCurPos = MainMenuY[curPos];
-				var b = 0.05951774f;
-				transform.position = new Vector3(b, transform.position.y, transform.position.z);
-				var c = 4;
-				transform.localScale = new Vector3(c, transform.localScale.y, transform.localScale.z);
+				transform.position = new Vector3(0.05951774f, transform.position.y, transform.position.z);
+				transform.localScale = new Vector3(4, transform.localScale.y, transform.localScale.z);
 				scr = 0;
 				return;
 			}
@@ -467,13 +448,10 @@ public class MenuControl : MonoBehaviour
 					{
 						newCamPos = 0;
 						curPos = 0;
-						var a = MainMenuY[curPos];
-						transform.position = new Vector3(transform.position.x, a, transform.position.z);
+						transform.position = new Vector3(transform.position.x, MainMenuY[curPos], transform.position.z);
 						newCurPos = MainMenuY[curPos];
-						var b = 0.05951774f;
-						transform.position = new Vector3(b, transform.position.y, transform.position.z);
-						var c = 4;
-						transform.localScale = new Vector3(c, transform.localScale.y, transform.localScale.z);
+						transform.position = new Vector3(0.05951774f, transform.position.y, transform.position.z);
+						transform.localScale = new Vector3(4, transform.localScale.y, transform.localScale.z);
 						scr = 0;
 						if(AAcurPos == 0) QualitySettings.antiAliasing = 0;
 						if(AAcurPos == 1) QualitySettings.antiAliasing = 2;
@@ -492,13 +470,10 @@ public class MenuControl : MonoBehaviour
 					{
 						newCamPos = 0;
 						curPos = 0;
-						var a = MainMenuY[curPos];
-						transform.position = new Vector3(transform.position.x, a, transform.position.z);
+						transform.position = new Vector3(transform.position.x, MainMenuY[curPos], transform.position.z);
 						newCurPos = MainMenuY[curPos];
-						var b = 0.05951774f;
-						transform.position = new Vector3(b, transform.position.y, transform.position.z);
-						var c = 4;
-						transform.localScale = new Vector3(c, transform.localScale.y, transform.localScale.z);
+						transform.position = new Vector3(0.05951774f, transform.position.y, transform.position.z);
+						transform.localScale = new Vector3(4, transform.localScale.y, transform.localScale.z);
 						scr = 0;
 						return;
 					}
@@ -628,11 +603,9 @@ public class MenuControl : MonoBehaviour
 				{
 					newCamPosY = 1f;
 					curPos = 0;
-					var a = MainMenuY[curPos];
-					transform.position = new Vector3(transform.position.x, a, transform.position.z);
+					transform.position = new Vector3(transform.position.x, MainMenuY[curPos], transform.position.z);
 					newCurPos = MainMenuY[curPos];
-					var b = 4;
-					transform.localScale = new Vector3(b, transform.localScale.y, transform.localScale.z);
+					transform.localScale = new Vector3(4, transform.localScale.y, transform.localScale.z);
 					scr = 0;
 					return;
 				}
@@ -666,11 +639,9 @@ public class MenuControl : MonoBehaviour
 					{
 						newCamPosY = 1f;
 						curPos = 0;
-						var a = MainMenuY[curPos];
-						transform.position = new Vector3(transform.position.x, a, transform.position.z);
+						transform.position = new Vector3(transform.position.x, MainMenuY[curPos], transform.position.z);
 						newCurPos = MainMenuY[curPos];
-						var b = 4;
-						transform.localScale = new Vector3(b, transform.localScale.y, transform.localScale.z);
+						transform.localScale = new Vector3(4, transform.localScale.y, transform.localScale.z);
 						scr = 0;
 						return;
 					} else
